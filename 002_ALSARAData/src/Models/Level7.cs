@@ -1,0 +1,12 @@
+namespace ALSARA.Data.Models
+{
+    /// <summary>
+    /// Code and description item for level 7.
+    /// </summary>
+    public class Level7
+    {
+        public int ID { get; set; }
+        public string Code { get; set; }
+        public string Description { get; set; }
+    }
+}

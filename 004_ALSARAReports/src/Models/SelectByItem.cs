@@ -1,0 +1,8 @@
+namespace ALSARA.Reports.Models
+{
+    public class SelectByItem
+    {
+        public string Display;
+        public string ID;
+    }
+}

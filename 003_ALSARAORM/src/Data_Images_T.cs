@@ -11,6 +11,7 @@ namespace ALSARA.ORM
         public int ID { get; set; }
         public byte[] Image { get; set; }
         public string ImageGuid { get; set; }
+        public string PhysicalPath { get; set; }
         public DateTime? CreateDate { get; set; }
         public DateTime ModDate { get; set; }
 

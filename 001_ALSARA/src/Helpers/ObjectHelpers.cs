@@ -181,7 +181,7 @@ namespace ALSARA.Helpers
         #endregion
 
         // for DataReader convert general object.
-        public object DataReaderToObject(object obj, OleDbDataReader dr)
+        public object DataReaderToObject(object obj, IDataReader dr)
         {
             for (int i = 0; i < obj.GetType().GetFields().Count(); i++)
             {

@@ -33,6 +33,7 @@ namespace ALSARA.Helpers {
 					_conn.Open();
 				}
 				_olecmd = new OleDbCommand(dbCall.Sql, _conn);
+				_olecmd.Parameters.AddRange(dbCall.Parameters.ToArray());
 				_olecmd.ExecuteNonQuery();
 				result = true;
 			} catch(Exception err) {

@@ -184,7 +184,7 @@ namespace ALSARA.Data.Helpers
             var providerString = sqlBuilder.ToString();
 
             // Initialize the EntityConnectionStringBuilder.
-            var entityBuilder = new System.Data.EntityClient.EntityConnectionStringBuilder();
+            var entityBuilder = new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder();
 
             //Set the provider name.
             entityBuilder.Provider = "System.Data.SqlClient";

@@ -52,8 +52,8 @@ namespace ALSARA.Data.Repositories
                 var entry = DbContext.Entry(gps);
                 // A tracked entity is marked Added, since adding it to the set again would
                 // duplicate it.
-                if (entry.State != System.Data.EntityState.Detached)
-                    entry.State = System.Data.EntityState.Added;
+                if (entry.State != System.Data.Entity.EntityState.Detached)
+                    entry.State = System.Data.Entity.EntityState.Added;
                 else
                     DbContext.Set<Data_GPSLocations_T>().Add(gps);
 

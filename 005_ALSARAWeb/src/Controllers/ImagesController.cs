@@ -31,7 +31,7 @@ namespace ALSARA.Web.Controllers
             foreach (var file in provider.FileData)
             {
                 var fileinfo = new FileInfo(file.LocalFileName);
-                var fileData = new Data_Images_T { ImageID = fileinfo.Name };
+                var fileData = new Data_Images_T { ImageGuid = fileinfo.Name };
 
                 if (fileinfo.Exists)
                 {

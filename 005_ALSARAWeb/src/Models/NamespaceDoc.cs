@@ -1,0 +1,9 @@
+namespace ALSARA.Web.Models
+{
+    /// <summary>
+    /// Only marks this namespace, which the controllers imports; nothing in it is used yet.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using System.Data.Common;
 using System.Linq;
 using System.Web.Helpers;
 
@@ -288,14 +288,16 @@ namespace ALSARA.Data
         {
             // Opens a separate connection with the context's connection string, outside the
             // context's own connection.
-            var conn = new SqlConnection(_dbContext.Database.Connection.ConnectionString);
+            var conn = (DbConnection)Activator.CreateInstance(_dbContext.Database.Connection.GetType());
+            conn.ConnectionString = _dbContext.Database.Connection.ConnectionString;
 
             if (conn.State != ConnectionState.Open)
             {
                 conn.Open();
             }
 
-            var command = new SqlCommand(sql, conn);
+            var command = conn.CreateCommand();
+            command.CommandText = sql;
 
             // CloseConnection ties the connection's life to the reader, so the caller must dispose
             // the reader to release it.

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
+using System.Data.Common;
 using System.Linq;
 using System.Linq.Expressions;
 using ALSARA.Data.Contracts;
@@ -164,7 +164,7 @@ namespace ALSARA.Data.Repositories
             // Table and column names come from the type name and the field argument and are
             // concatenated, not parameterized; only the value is passed as a parameter.
             var query = "SELECT * FROM " + type.Name + " WHERE " + field + " = @value";
-            if (DbContext.Set<T>().SqlQuery(query, new SqlParameter("@value", txt)).ToList().Any())
+            if (DbContext.Set<T>().SqlQuery(query, ValueParameter(txt)).ToList().Any())
                 return txt;
             // Any text holding "{" returns here, so the later rules never see it.
             if (txt.Contains("{"))
@@ -174,7 +174,7 @@ namespace ALSARA.Data.Repositories
                 // For "J100 - Main Street" this tries "J100".
                 var s = txt.Substring(0, txt.IndexOf(" - "));
                 query = "SELECT * FROM " + type.Name + " WHERE " + field + " = @value";
-                if (DbContext.Set<T>().SqlQuery(query, new SqlParameter("@value", s)).ToList().Any())
+                if (DbContext.Set<T>().SqlQuery(query, ValueParameter(s)).ToList().Any())
                     return s;
             }
             else if (typeof (Data_Employee_T) == type && txt.IndexOf(",") >= 0)
@@ -190,6 +190,17 @@ namespace ALSARA.Data.Repositories
             if (txt.Contains("--"))
                 txt = txt.Trim().Substring(0, txt.IndexOf("--"));
             return txt;
+        }
+
+        /// <summary>
+        /// The @value parameter of LevelMatches' queries, made by the context's own provider.
+        /// </summary>
+        private DbParameter ValueParameter(string value)
+        {
+            var parameter = DbContext.Database.Connection.CreateCommand().CreateParameter();
+            parameter.ParameterName = "@value";
+            parameter.Value = value;
+            return parameter;
         }
 
         /// <summary>

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="ALSARA.Web.WebApiApplication" Language="C#" %>

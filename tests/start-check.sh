@@ -30,3 +30,28 @@ check "GET /home renders the page" "<h1>ALSARA.Web</h1>" "$url/home"
 check "GET /api/version" "ALSARA.Web Version:" "$url/api/version"
 check "GET /api/test/program" "true" "$url/api/test/program"
 check "GET /api/test/conn" "true" "$url/api/test/conn"
+
+# A user of its own, its password stored as SecurityHelper.Encode stores it; the key is computed
+# as a client computes it.
+db="$root/005_ALSARAWeb/App_Data/ALSARA.db"
+user="check$port$RANDOM"
+python3 - "$db" "$user" <<'PY'
+import sqlite3, sys
+encoded = "".join(chr((ord(c) + ord("DMV6"[i % 4])) % 256) for i, c in enumerate("pw-check"))
+with sqlite3.connect(sys.argv[1]) as db:
+    db.execute("INSERT INTO Settings_Users_T (Name, Password) VALUES (?, ?)", (sys.argv[2], encoded))
+PY
+token=$(curl -s -m 60 "$url/api2/auth?user=$user" | tr -d '"')
+auth=$(python3 - "$token" <<'PY'
+import hashlib, sys
+h = lambda s: hashlib.sha256(s.encode()).hexdigest().upper() if s else ""
+token, pw = sys.argv[1], "pw-check"
+for _ in range(12):
+    pw = h(pw)
+print(h(token + h(token + pw) + h(h(h(token + token))) + h(token + token + pw)) + "/" + token)
+PY
+)
+check "GET /api/auth/verify signs in" "true" "$url/api/auth/verify/$auth"
+check "PUT /api/timeperiods/add" "true" -X PUT -H "Content-Type: application/json" \
+    -d "{\"StartDate\":\"2026-03-02T00:00:00\",\"EndDate\":\"2026-03-08T00:00:00\",\"Note\":\"$user\"}" "$url/api/timeperiods/add/$auth"
+check "the request body is logged" "$user" "$url/api/logs/$auth"

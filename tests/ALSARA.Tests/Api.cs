@@ -77,6 +77,18 @@ namespace ALSARA.Tests
             return security.Hash_SHA256(token, security.HashPassword(password)) + "/" + token;
         }
 
+        /// <summary>
+        /// Stores the device and signs in as "DEVICE" + its code; the key is made from its
+        /// DeviceToken without spaces, as a time clock computes it.
+        /// </summary>
+        public string SignInDevice(Data_MobileDevice_T device)
+        {
+            var security = new SecurityHelper(null, null, null);
+            Add(device);
+            var token = Get<string>("api2/auth?user=DEVICE" + device.DeviceCode);
+            return security.Hash_SHA256(token, security.HashPassword(device.DeviceToken.Replace(" ", ""))) + "/" + token;
+        }
+
         public void Dispose()
         {
             _client.Dispose();

@@ -446,7 +446,8 @@ namespace ALSARA.Data.Helpers
                     {
                         // Lines are limited to the headers FilterWorkOrders returns for this
                         // employee. No headers means an empty result.
-                        details = _context.Data_ReqDetail_T.Where(x => headers.Any(y => y.ReqHeaderID == x.ReqHeaderID));
+                        var headerIds = headers.Select(y => (int?)y.ReqHeaderID).ToList();
+                        details = _context.Data_ReqDetail_T.Where(x => headerIds.Contains(x.ReqHeaderID));
                     }
                 }
             }

@@ -55,3 +55,15 @@ check "GET /api/auth/verify signs in" "true" "$url/api/auth/verify/$auth"
 check "PUT /api/timeperiods/add" "true" -X PUT -H "Content-Type: application/json" \
     -d "{\"StartDate\":\"2026-03-02T00:00:00\",\"EndDate\":\"2026-03-08T00:00:00\",\"Note\":\"$user\"}" "$url/api/timeperiods/add/$auth"
 check "the request body is logged" "$user" "$url/api/logs/$auth"
+
+# Images: a multipart upload is stored in Data_Images_T under the name of the file it was written
+# to in App_Data; GET by that name gives the same bytes back.
+python3 -c 'import os, sys; sys.stdout.buffer.write(b"\xff\xd8\xff\xe0" + os.urandom(2000))' > "$root/005_ALSARAWeb/App_Data/check-$user.jpg"
+check "PUT /api/images/add" "" -X PUT -F "photo=@$root/005_ALSARAWeb/App_Data/check-$user.jpg" "$url/api/images/add/$auth"
+guid=$(sqlite3 "$db" "SELECT ImageGuid FROM Data_Images_T WHERE PhysicalPath = 'check-$user.jpg'")
+[ -n "$guid" ] || { echo "start check FAILED: the uploaded image is not stored"; exit 1; }
+[ -z "$(ls "$root/005_ALSARAWeb/App_Data" | grep BodyPart_ || true)" ] || { echo "start check FAILED: temp file left"; exit 1; }
+curl -s -m 60 "$url/api2/images?id=$guid&key=${auth%/*}&token=${auth#*/}" -o "$root/005_ALSARAWeb/App_Data/back-$user.jpg"
+cmp "$root/005_ALSARAWeb/App_Data/check-$user.jpg" "$root/005_ALSARAWeb/App_Data/back-$user.jpg"
+rm -f "$root/005_ALSARAWeb/App_Data/check-$user.jpg" "$root/005_ALSARAWeb/App_Data/back-$user.jpg"
+echo "start check ok: image upload read back"

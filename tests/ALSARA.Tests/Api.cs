@@ -34,6 +34,7 @@ namespace ALSARA.Tests
             var config = new HttpConfiguration();
             WebApiConfig.Register(config);
             IocConfig.RegisterIoc(config);
+            config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             _client = new HttpClient(new HttpServer(config));
         }
 

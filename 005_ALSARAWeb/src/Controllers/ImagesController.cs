@@ -40,6 +40,7 @@ namespace ALSARA.Web.Controllers
                     //Persist the data
                     fileData.PhysicalPath = file.Headers.ContentDisposition.FileName.Replace(@"""", @"");
                     Uow.Images.Add(fileData, key, token);
+                    Uow.Commit();
 
                     result = new HttpResponseMessage(HttpStatusCode.OK);
                 }

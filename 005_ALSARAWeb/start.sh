@@ -8,7 +8,7 @@ port="${1:-8080}"
 fcgi=$((port + 1))
 
 dotnet build "$site/ALSARA.Web.csproj" -nologo -v q
-mkdir -p "$site/App_Data"
+mkdir -p "$site/App_Data/Reports"
 if [ ! -f "$site/App_Data/ALSARA.db" ]; then
     sqlite3 "$site/App_Data/ALSARA.db" < "$site/../003_ALSARAORM/Model/ALSARAContext.sql"
 fi

@@ -67,3 +67,29 @@ curl -s -m 60 "$url/api2/images?id=$guid&key=${auth%/*}&token=${auth#*/}" -o "$r
 cmp "$root/005_ALSARAWeb/App_Data/check-$user.jpg" "$root/005_ALSARAWeb/App_Data/back-$user.jpg"
 rm -f "$root/005_ALSARAWeb/App_Data/check-$user.jpg" "$root/005_ALSARAWeb/App_Data/back-$user.jpg"
 echo "start check ok: image upload read back"
+
+# Reports: a report file of its own in the ReportLocation folder; the catalogue, the selection
+# list, a saved link and the report rendered from the link, over the employees this check adds.
+python3 - "$db" "$root/005_ALSARAWeb/App_Data/Reports/check$port.dmreport" "$user" <<'PY'
+import sqlite3, sys, zipfile
+with sqlite3.connect(sys.argv[1]) as db:
+    required = {c[1]: "2026-01-01" if c[2] == "DATETIME" else 0 for c in db.execute("PRAGMA table_info(Data_Employee_T)") if c[3]}
+    for emp in ("A", "B"):
+        row = dict(required, EmployeeID=sys.argv[3] + emp, LastName="Name" + emp)
+        db.execute("INSERT INTO Data_Employee_T (%s) VALUES (%s)" % (",".join(row), ",".join("?" * len(row))), list(row.values()))
+with zipfile.ZipFile(sys.argv[2], "w") as z:
+    z.writestr("Configuration.json", '{"Identifier":"check%s","ReportName":"Check","FilterLevels":[],"SelectBy":[{"DisplayText":"Employee",'
+               '"ListQuery":"EmployeeID AS ID, LastName AS Display FROM Data_Employee_T WHERE EmployeeID LIKE \'%s%%\'",'
+               '"SelectQuery":"EmployeeID = {{VALUE}}"}]}' % (sys.argv[2].split("check")[-1][:-9], sys.argv[3]))
+    z.writestr("Query_All.sql", "/* all */ SELECT EmployeeID, LastName FROM Data_Employee_T WHERE EmployeeID LIKE '%s%%' ORDER BY EmployeeID" % sys.argv[3])
+    z.writestr("Query_Item.sql", "/* item */ SELECT EmployeeID, LastName FROM Data_Employee_T WHERE {{SELECTQUERY}}")
+    z.writestr("SelectByList.sql", "/* list */ SELECT {{SELECTBY}} {{FILTERTEXT}} ORDER BY ID")
+    z.writestr("check.rpt", "{?DateFirst} {?DateLast}")
+PY
+item="{\"Identifier\":\"check$port\",\"Start\":\"2026-01-01T00:00:00\",\"End\":\"2026-01-31T00:00:00\",\"Format\":\"CSV\",\"SelectBy\":\"Employee\",\"FilterItems\":[]}"
+check "GET /api/reports lists the report" '"ReportName":"Check"' "$url/api/reports/$auth"
+check "POST /api/reports gives the selection list" "{\"Display\":\"NameB\",\"ID\":\"${user}B\"}" -X POST -H "Content-Type: application/json" -d "$item" "$url/api/reports/$auth"
+link=$(curl -s -m 60 -X PUT -H "Content-Type: application/json" -d "$item" "$url/api/reports/$auth" | tr -d '"')
+check "GET the saved report renders its rows" "${user}A,NameA" "$url/api2/reports?id=$link&key=${auth%/*}&token=${auth#*/}"
+check "GET the saved report for one value" "${user}B,NameB" "$url/api2/reports?id=$link&value=${user}B&key=${auth%/*}&token=${auth#*/}"
+rm -f "$root/005_ALSARAWeb/App_Data/Reports/check$port.dmreport"

@@ -18,9 +18,9 @@ namespace ALSARA.Reports
         public ReportRetrieve(IDMDBUow uow, string directory)
         {
             _uow = uow;
-            if (!directory.EndsWith("\\"))
+            if (!directory.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                directory += "\\";
+                directory += Path.DirectorySeparatorChar;
             }
             _directory = directory;
 
@@ -195,9 +195,9 @@ namespace ALSARA.Reports
 
                 var tempPath = Path.GetTempPath();
                 var shortFileName = file;
-                if (shortFileName.Contains("\\"))
+                if (shortFileName.Contains(Path.DirectorySeparatorChar))
                 {
-                    shortFileName = shortFileName.Substring(file.LastIndexOf("\\") + 1);
+                    shortFileName = shortFileName.Substring(file.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 }
                 var fullFileName = tempPath + shortFileName.Replace(FileExtension, ".rpt");
 

@@ -23,7 +23,7 @@ namespace ALSARA.Web.Controllers
         public ReportsController(IDMDBUow uow)
         {
             Uow = uow;
-            _directory = Properties.Settings.Default.ReportLocation.Trim();
+            _directory = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Properties.Settings.Default.ReportLocation.Trim());
             Init();
         }
 
@@ -32,7 +32,7 @@ namespace ALSARA.Web.Controllers
         /// Writes the rendered report straight to the current HTTP response; on failed
         /// authentication that response is returned untouched.
         /// </summary>
-        public HttpResponse Get(string id, string key, string token, string value ="")
+        public HttpResponseMessage Get(string id, string key, string token, string value ="")
         {
             if (Uow.Authenticate(key, token))
             {
@@ -47,7 +47,8 @@ namespace ALSARA.Web.Controllers
                 viewer.GetReport(reqs);
             }
 
-            return HttpContext.Current.Response;
+            // A message without content: the web host keeps what the viewer wrote.
+            return new HttpResponseMessage();
         }
 
         /// <summary>

@@ -58,9 +58,8 @@ namespace ALSARA.Processes
         public DateTime PeriodStartDate;
         public DateTime PeriodEndDate;
         /// <summary>
-        /// GetLine reads this field, not the strType parameter of the fixed/CSV RetrieveValue
-        /// overload. Both must hold the same layout name, or IIF, Formula, Lookup and similar
-        /// fields will be joined with a different separator than plain columns.
+        /// The layout name GetLine joins fields with; the fixed/CSV RetrieveValue overload sets it
+        /// from its strType parameter.
         /// </summary>
         public string strType;        
 
@@ -401,7 +400,7 @@ namespace ALSARA.Processes
                                 select cc;
                         if (q != null && q.Count() > 0)
                         {
-                            costCode = q.First()["CostCode"].ToString();
+                            costCode = q.First()["CCOther2"].ToString();
                         }
                         value = costCode;
                     }
@@ -864,6 +863,7 @@ namespace ALSARA.Processes
         // For Fixed/CSV Exports
         public string RetrieveValue(DataRow rowFields, DataRow rowData, string strType, string line, char tab, int len)
         {
+            this.strType = strType;
             // If Logic
             if (rowFields.Field<string>("TableName") == "IIF")
             {
@@ -976,8 +976,8 @@ namespace ALSARA.Processes
                 double numT = 0;
                 double numP = 0;
                 // Formula spec: "left op right", split on single spaces. Each operand is a number,
-                // [Hour] for the current pass's bucket, or [Name] resolved through the plain
-                // RetrieveValue.
+                // [Hours (Reg/OT/DT)] (two tokens) for the current pass's bucket, or [Name] resolved
+                // through the plain RetrieveValue.
                 string[] fieldInfo = rowFields.Field<string>("Field").Split(new char[] { ' ' });
 
                 // First param
@@ -1059,9 +1059,6 @@ namespace ALSARA.Processes
                         {
                             numP = 0;
                         }
-
-                        fieldInfo[1] = fieldInfo[2];
-                        fieldInfo[2] = fieldInfo[3];
                     }
                     else
                     {

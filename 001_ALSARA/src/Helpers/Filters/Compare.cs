@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace ALSARA.Helpers.Filters {
 	public class Compare {
 		public static bool IsInRange(string subject, FilterItem filterItem) {
-			return Compare.IsInRange(subject, filterItem.First, filterItem.Last);
+			return Compare.IsInRange(subject, filterItem.First ?? FilterDefaults.First, filterItem.Last ?? FilterDefaults.Last);
 		}
 
 		private static bool IsInRange(string subject, string first, string last) {

@@ -115,7 +115,7 @@ namespace ALSARA.Helpers.Filters
         }
         public DataView GetDataView(FiltersResults filtersResults)
         {
-            return GetDataTable(filtersResults).AsDataView();
+            return new DataView(GetDataTable(filtersResults));
         }
         public IEnumerable<CalculatedTotals_T> GetCalculatedTotals()
         {
@@ -265,7 +265,7 @@ namespace ALSARA.Helpers.Filters
             _costCode = GetCostCodes().ToList();
 
             var tc = _req.TimeCards.Where(x => x.TimeStamp >= _req.StartDateTime && x.TimeStamp < _req.EndDateTime).ToList();
-            _timeCards = tc.Where(x => IsValidLevel("EmployeeID", x.EmployeeID) || IsValidLevel("Inventory", x.EmployeeID) || IsValidLevel("Equipment", x.EmployeeID)).Where(x => IsValidLevel("WorkDepartment", x.Department) && IsValidLevel("JobCode", x.Job) && IsValidLevel("PhaseCode", x.Phase) && IsValidLevel("CostCode", x.CostCode)).ToList();
+            _timeCards = tc.Where(x => IsValidLevel("EmployeeID", x.EmployeeID) && IsValidLevel("Inventory", x.EmployeeID) && IsValidLevel("Equipment", x.EmployeeID)).Where(x => IsValidLevel("WorkDepartment", x.Department) && IsValidLevel("JobCode", x.Job) && IsValidLevel("PhaseCode", x.Phase) && IsValidLevel("CostCode", x.CostCode)).ToList();
         }
 
         public void SetCalculatedTotals()
@@ -277,13 +277,13 @@ namespace ALSARA.Helpers.Filters
 
         public void SetEmployees()
         {
-            _validEmps = _req.Employees.Where(x => x.Active || _req.ShowInactiveEmployees).Select(x => x.EmployeeID).ToList();
             _shifts = GetShifts();
             _homeDepartments = GetHomeDepartments();
             _division = GetDivisions();
             var empItem = _req.FilterItems.FirstOrDefault(x => x.Level == "EmployeeID") ?? new FilterItem();
             var employees = _req.Employees.Where(x => Compare.IsInRange(x.EmployeeID, empItem) && x.HomeDepartment != "200" && x.HomeDepartment != "300" && x.HomeDepartment != "400" && IsValidLevel("DepartmentCode", x.HomeDepartment) && IsValidLevel("DivisionCode", x.HomeDivision) && IsValidLevel("ShiftNumber", (x.ShiftNumber ?? 0).ToString())
                 && IsUserSettingValidEntry(_req.UserSettings.FirstEmployee, x.EmployeeID)).ToList();
+            _validEmps = employees.Where(x => x.Active || _req.ShowInactiveEmployees).Select(x => x.EmployeeID).ToList();
             _employees = employees;
         }
 

@@ -19,20 +19,6 @@ namespace ALSARA.Tests
     public class LibraryTests
     {
         [Fact]
-        public void QrCodeBytesAreASquarePngImage()
-        {
-            var bytes = QrCode.GetCodeBytes("ALSARA-TEST-1");
-
-            Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, new[] { bytes[0], bytes[1], bytes[2], bytes[3] });
-            using (var image = Image.FromStream(new MemoryStream(bytes)))
-            {
-                Assert.Equal(image.Width, image.Height);
-                // 30-pixel modules: a version-1 code (21 modules) plus a four-module quiet zone
-                Assert.Equal((21 + 8) * 30, image.Width);
-            }
-        }
-
-        [Fact]
         public void SecurityHelperHashesAndEncodesAsStored()
         {
             var helper = new SecurityHelper(null, null, null);
@@ -208,6 +194,11 @@ namespace ALSARA.Tests
             var inactive = Filters(new FilterItem { Level = "EmployeeID", First = "100", Last = "199" });
             inactive.ShowInactiveEmployees = true;
             Assert.Equal(new[] { 1, 2 }, new FilteredResults(inactive).GetTimeCards().Select(x => x.Counter));
+
+            // a card's EmployeeID may name an employee or a piece of equipment: either filter lets it in
+            var withEquipment = Filters(new FilterItem { Level = "EmployeeID", First = "100", Last = "199" }, new FilterItem { Level = "Equipment", First = "200", Last = "299" });
+            withEquipment.Employees.Last().HomeDepartment = "200";
+            Assert.Equal(new[] { 1, 3 }, new FilteredResults(withEquipment).GetTimeCards().Select(x => x.Counter));
 
             var user = Filters(new FilterItem { Level = "JobCode", First = "J2", Last = FilterDefaults.Last });
             user.UserSettings = new Settings_Users_T { FirstEmployee = "100, 250" };

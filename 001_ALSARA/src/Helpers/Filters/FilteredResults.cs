@@ -265,7 +265,8 @@ namespace ALSARA.Helpers.Filters
             _costCode = GetCostCodes().ToList();
 
             var tc = _req.TimeCards.Where(x => x.TimeStamp >= _req.StartDateTime && x.TimeStamp < _req.EndDateTime).ToList();
-            _timeCards = tc.Where(x => IsValidLevel("EmployeeID", x.EmployeeID) && IsValidLevel("Inventory", x.EmployeeID) && IsValidLevel("Equipment", x.EmployeeID)).Where(x => IsValidLevel("WorkDepartment", x.Department) && IsValidLevel("JobCode", x.Job) && IsValidLevel("PhaseCode", x.Phase) && IsValidLevel("CostCode", x.CostCode)).ToList();
+            var idLevels = new[] { "EmployeeID", "Inventory", "Equipment" }.Where(IsLevelFiltered).ToList();
+            _timeCards = tc.Where(x => idLevels.Count == 0 || idLevels.Any(level => IsValidLevel(level, x.EmployeeID))).Where(x => IsValidLevel("WorkDepartment", x.Department) && IsValidLevel("JobCode", x.Job) && IsValidLevel("PhaseCode", x.Phase) && IsValidLevel("CostCode", x.CostCode)).ToList();
         }
 
         public void SetCalculatedTotals()

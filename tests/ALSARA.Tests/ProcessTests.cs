@@ -1,0 +1,193 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using ALSARA.Data.Helpers;
+using ALSARA.ORM;
+using ALSARA.Processes;
+using Xunit;
+
+namespace ALSARA.Tests
+{
+    /// <summary>
+    /// The library's two processes as a desktop caller runs them: punch matching over the cards of
+    /// the database, premium policies over totals in memory with the database as their context.
+    /// </summary>
+    public class ProcessTests : IDisposable
+    {
+        readonly Api _api = new Api();
+        static readonly DateTime Monday = new DateTime(2024, 3, 4);
+
+        public void Dispose()
+        {
+            _api.Dispose();
+        }
+
+        static Data_TimeCards_T Punch(string employee, string type, double hour, string imageId = null)
+        {
+            var card = new Data_TimeCards_T { EmployeeID = employee, PunchType = type, ImageID = imageId };
+            if (type == "I" || type == "LO")
+            {
+                card.DateIn = Monday;
+                card.TimeIn = card.RealTimeIn = Monday.AddHours(hour);
+            }
+            else
+            {
+                card.DateOut = Monday;
+                card.TimeOut = card.RealTimeOut = Monday.AddHours(hour);
+            }
+            return card;
+        }
+
+        static bool MatchPunches()
+        {
+            using (var db = new ALSARAContext())
+                return new MatchPunches(new MatchPunchesRequirements { Context = db, Logger = new Logger(), CustomCode = "" })
+                    .ProcessPunches(db.Data_TimeCards_T.ToList());
+        }
+
+        static Data_TimeCards_T[] Cards()
+        {
+            using (var db = new ALSARAContext())
+                return db.Data_TimeCards_T.OrderBy(x => x.EmployeeID).ThenBy(x => x.PunchType).ToArray();
+        }
+
+        static byte[] Png(int width, int height)
+        {
+            using (var bitmap = new Bitmap(width, height))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void MatchPunchesJoinsAnInAndAnOutWithinTheThreshold()
+        {
+            // E2's 12 hours pass the 600-minute threshold; E3 is in department 200, which uses the
+            // 780-minute equipment threshold.
+            _api.Add(new Company_T { MatchPunchesThreshold = 600, MatchPunchesThresholdEquipment = 780 },
+                new Data_Employee_T { EmployeeID = "E3", HomeDepartment = "200" },
+                Punch("E1", "I", 8), Punch("E1", "O", 16.5), Punch("E2", "I", 6), Punch("E2", "O", 18), Punch("E3", "I", 6), Punch("E3", "O", 18));
+
+            Assert.True(MatchPunches());
+
+            var cards = Cards();
+            Assert.Equal(new[] { "E1 C", "E2 I", "E2 O", "E3 C" }, cards.Select(x => x.EmployeeID + " " + x.PunchType));
+            Assert.Equal(new DateTime?[] { Monday, Monday.AddHours(8), Monday, Monday.AddHours(16.5) },
+                new[] { cards[0].DateIn, cards[0].RealTimeIn, cards[0].DateOut, cards[0].RealTimeOut });
+            Assert.Equal(8.5f, cards[0].TotalTime);
+            Assert.Equal(12f, cards[3].TotalTime);
+        }
+
+        [Fact]
+        public void ALunchPairBecomesALunchCardAndBothPunchPhotosAreMerged()
+        {
+            _api.Add(new Company_T { MatchPunchesThreshold = 600 }, new Data_Images_T { ImageGuid = "in", Image = Png(4, 3) },
+                new Data_Images_T { ImageGuid = "out", Image = Png(2, 5) },
+                Punch("E1", "I", 8, "in"), Punch("E1", "LO", 12), Punch("E1", "LI", 12.5), Punch("E1", "O", 16.5, "out"));
+
+            Assert.True(MatchPunches());
+
+            var cards = Cards();
+            Assert.Equal(new[] { "C", "LC" }, cards.Select(x => x.PunchType));
+            Assert.Equal(new float?[] { 0, 0.5f, 0.5f }, new[] { cards[1].TotalTime, cards[1].Lunch, cards[1].ClockTime });
+            var merged = cards[0].ImageID;
+            using (var db = new ALSARAContext())
+            using (var image = Image.FromStream(new MemoryStream(db.Data_Images_T.Single(x => x.ImageGuid == merged).Image)))
+                Assert.Equal(new Size(6, 5), image.Size);
+        }
+
+        [Fact]
+        public void WithoutACompanyMatchPunchesFailsAndKeepsThePunches()
+        {
+            _api.Add(Punch("E1", "I", 8), Punch("E1", "O", 16.5));
+
+            Assert.False(MatchPunches());
+            Assert.Equal(new[] { "I", "O" }, Cards().Select(x => x.PunchType));
+        }
+
+        static CalculatedTotals_T Total(int day, float hours)
+        {
+            var start = Monday.AddDays(day).AddHours(7);
+            return new Data_TimeCards_T { Counter = day + 1, EmployeeID = "E1", PunchType = "C", DateIn = start.Date, RealTimeIn = start, TimeStamp = start, TotalTime = hours }
+                .ConvertToCalculatedTotals();
+        }
+
+        /// <summary>
+        /// Runs the policy for E1 (20 an hour, billed at 30) over the week from Monday.
+        /// </summary>
+        static bool ApplyPremiumPolicies(Data_PremiumPolicy_T policy, params CalculatedTotals_T[] totals)
+        {
+            policy.PremiumPolicyID = 1;
+            using (var db = new ALSARAContext())
+                return new PremiumPolicies(new PremiumPolicyRequirements
+                {
+                    ALSARAContext = db, Logger = new Logger(), CustomCode = "", Progress = (text, i, n) => { },
+                    PeriodStartDate = Monday, PeriodEndDate = Monday.AddDays(6), Company = new Company_T { PayrollStartDay = 1 },
+                    PremiumPolicies = new[] { policy }, PremiumPoliciesMinHours = new Data_PremiumPolicyMinHours_T[0],
+                    Employees = new[] { new Data_Employee_T { EmployeeID = "E1", PremiumPolicyID = 1, HourlyRate = 20, BillRate = 30 } },
+                    Schedules = new Data_Schedule_T[0], TimeCards = new Data_TimeCards_T[0], Jobs = new Data_Job_T[0], CalculatedTotals = totals
+                }).ApplyPremiumPolicies();
+        }
+
+        /// <summary>
+        /// "regular/overtime/double time pay"
+        /// </summary>
+        static string Split(CalculatedTotals_T total)
+        {
+            return total.RegularTime + "/" + total.OverTime + "/" + total.DoubleTime + " " + total.TotalPayDol.Value.ToString("0.##");
+        }
+
+        [Fact]
+        public void AWeeklyPolicyOf40HoursMakesTheLastTenOfFiftyHoursOvertime()
+        {
+            var totals = Enumerable.Range(0, 5).Select(day => Total(day, 10)).ToArray();
+
+            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { WeeklyPolicy = true, WeeklyOTHours = 40 }, totals));
+
+            Assert.Equal(new[] { "10/0/0 200", "10/0/0 200", "10/0/0 200", "10/0/0 200", "0/10/0 300" }, totals.Select(Split));
+            Assert.Equal(1100m, totals.Sum(x => x.TotalPayDol));
+            Assert.Equal(1650m, totals.Sum(x => x.TotalBillDol));
+        }
+
+        [Fact]
+        public void ADailyPolicySplitsEachDayAtItsOvertimeAndDoubleTimeHours()
+        {
+            var totals = new[] { Total(0, 10), Total(1, 13), Total(2, 6) };
+
+            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { DailyPolicy = true, DailyOTHours = 8, DailyDTHours = 12 }, totals));
+
+            Assert.Equal(new[] { "8/2/0 220", "8/4/1 320", "6/0/0 120" }, totals.Select(Split));
+        }
+
+        [Fact]
+        public void ADailyPolicyReportsATotalWithoutAnInTimeAndSplitsTheOthers()
+        {
+            var hoursOnly = Total(1, 10);
+            hoursOnly.RealTimeIn = null;
+            var totals = new[] { Total(0, 10), hoursOnly, Total(2, 10) };
+
+            Assert.False(ApplyPremiumPolicies(new Data_PremiumPolicy_T { DailyPolicy = true, DailyOTHours = 8 }, totals));
+
+            Assert.Equal(new[] { "8/2/0 220", "10/0/0 200", "8/2/0 220" }, totals.Select(Split));
+        }
+
+        [Fact]
+        public void AConsecutivePolicyCountsTheStoredDaysBeforeThePeriod()
+        {
+            // Six 8-hour days stored before the period make the period's Monday the seventh in a row.
+            _api.Add(Enumerable.Range(1, 6).Select(day => (object)new Data_TimeCards_T { EmployeeID = "E1", PunchType = "C", TotalTime = 8, TimeStamp = Monday.AddDays(-day).AddHours(7) }).ToArray());
+            var totals = new[] { Total(0, 10) };
+
+            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T
+            {
+                ConsecutivePolicy = true, ConsecutiveDays = 6, ConsecutiveQualifyingHours = 8, ConsecutiveOTHours = 0, ConsecutiveDTHours = 8
+            }, totals));
+
+            Assert.Equal("0/8/2 320", Split(totals[0]));
+        }
+    }
+}

@@ -100,7 +100,7 @@ namespace ALSARA.Helpers {
 			foreach (var f in fieldinfo) {
 				if (f.Name.ToUpper() == "MODDATE") { continue; }
 				var val = _objectHelpers.GetObjectFieldValue(obj, f.Name);
-				var existVal = _objectHelpers.GetObjectFieldValue(exist, f.Name);
+				var existVal = exist == null ? null : _objectHelpers.GetObjectFieldValue(exist, f.Name);
 				if (val == null) { continue; }
 				if (f.Name.ToUpper() == id.ToUpper()) {
 					end = end + id + "=";

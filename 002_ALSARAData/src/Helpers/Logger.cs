@@ -100,7 +100,7 @@ namespace ALSARA.Data.Helpers
             }
             try
             {
-                string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Logs\\";
+                string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
                 if (!Directory.Exists(selectionFolderPath))
                 {
                     Directory.CreateDirectory(selectionFolderPath);
@@ -119,7 +119,7 @@ namespace ALSARA.Data.Helpers
         {
             try
             {
-                string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Logs\\";
+                string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
                 if (!Directory.Exists(selectionFolderPath))
                 {
                     Directory.CreateDirectory(selectionFolderPath);
@@ -159,7 +159,7 @@ namespace ALSARA.Data.Helpers
             {
                 try
                 {
-                    string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Logs\\";
+                    string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
                     if (!Directory.Exists(selectionFolderPath))
                     {
                         Directory.CreateDirectory(selectionFolderPath);
@@ -176,7 +176,7 @@ namespace ALSARA.Data.Helpers
 
         public void ClearLogs()
         {
-            var folder = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Logs\\";
+            var folder = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
             if (!Directory.Exists(folder))
             {
                 return;

@@ -119,6 +119,15 @@ namespace ALSARA.Tests
         }
 
         [Fact]
+        public void AUserTokenFindsItsEmployeesDeviceOnEveryLookup()
+        {
+            var user = _api.SignIn("ann", "pw", "E1");
+            Assert.Equal(new[] { "J1" }, Codes("api/level3/" + user));
+            Assert.Equal(new[] { "P1" }, Codes("api/level4/" + user));
+            Assert.Equal(new[] { "C1" }, Codes("api/level5/" + user));
+        }
+
+        [Fact]
         public void SearchesMatchTextAndPage()
         {
             _api.Add(new Data_Level8_T { Level8 = "L8A", Description = "alpha" }, new Data_Level8_T { Level8 = "L8B", Description = "beta" },

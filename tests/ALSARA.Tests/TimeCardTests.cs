@@ -87,6 +87,10 @@ namespace ALSARA.Tests
             var refused = _api.Put<JArray>("api/timecards/bulkadd/BADKEY/" + _auth.Split('/')[1], new[] { Punch("E1", "I", "b3") });
             Assert.Equal("Authentication Error", (string)refused.Single()["Status"]);
             Assert.Equal(2, Stored().Length);
+
+            // A user token finds the device through its employee for every card, not the first only.
+            _api.Put<JArray>("api/timecards/bulkadd/" + _api.SignIn("ann", "pw", "E1"), new[] { Punch("E1", "I", "u1"), Punch("E2", "I", "u2") });
+            Assert.Equal(new DateTime?[] { Noon.AddHours(-3), Noon.AddHours(-3) }, Stored().Skip(2).Select(x => x.TimeIn));
         }
 
         [Fact]

@@ -7,15 +7,14 @@ namespace ALSARA.Data.Helpers
 {
     /// <summary>
     /// Looks up sign-in tokens and resolves the user, employee and mobile device behind them,
-    /// reading the database on each call except where a missing device code has already been
-    /// recorded.
+    /// reading the database on each call.
     /// </summary>
     public class SecurityTokenHelpers : ISecurityTokenHelpers
     {
         private readonly ALSARAContext _dbContext;
         /// <summary>
-        /// Set once a token has been found to carry no device code. It is never reset, so one
-        /// instance must serve only one token.
+        /// Set while GetTokenDeviceCode looks up the device through the token's employee, so that
+        /// the nested call back from GetTokenEmployee returns an empty string. It is cleared after.
         /// </summary>
         private bool _tokenHasNoDeviceCode;
 
@@ -88,12 +87,13 @@ namespace ALSARA.Data.Helpers
                 }
             }
             // This flag must be set before GetTokenEmployee is called. That method calls back into
-            // this one, and the flag makes the second call return an empty string instead of
-            // recursing forever.
+            // this one, and the flag makes that nested call return an empty string instead of
+            // recursing forever. It is cleared afterwards, so later calls look up again.
             _tokenHasNoDeviceCode = true;
 
             // If no device code we can get a user and then get the device code from that
             var emp = GetTokenEmployee(token);
+            _tokenHasNoDeviceCode = false;
             if (emp != null)
             {
                 // If an employee has several devices, whichever row the query returns first is

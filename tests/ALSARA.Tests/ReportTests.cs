@@ -113,12 +113,13 @@ namespace ALSARA.Tests
         [Fact]
         public void ASavedLinkRendersTheReportsOwnRows()
         {
+            var expired = _api.Put<string>("api/reports/" + _auth, Item());
             var link = _api.Put<string>("api/reports/" + _auth, Item());
             using (var db = new ALSARAContext())
             {
-                var saved = db.DMSystem_Reports_Item.Single();
-                Assert.Equal(link, saved.ItemId);
-                Assert.True(saved.DeleteAfter > DateTime.Now.AddDays(6));
+                Assert.True(db.DMSystem_Reports_Item.Single(x => x.ItemId == link).DeleteAfter > DateTime.Now.AddDays(6));
+                db.DMSystem_Reports_Item.Single(x => x.ItemId == expired).DeleteAfter = DateTime.Now.AddMinutes(-1);
+                db.SaveChanges();
             }
 
             ReportRetrieve retrieve;
@@ -131,6 +132,13 @@ namespace ALSARA.Tests
             Assert.Equal(new[] { "E1,Lee", "E2,Kim" }, lines.SkipWhile(x => x != "EmployeeID,LastName").Skip(1));
             Assert.Contains(lines, x => x.StartsWith("DateLast,") && x.Contains("2026-01-31"));
             Assert.Equal("text/csv", _response.ContentType);
+
+            // Reading any saved link removes the expired ones; the expired link renders no rows.
+            using (var db = new ALSARAContext())
+                Assert.Equal(new[] { link }, db.DMSystem_Reports_Item.Select(x => x.ItemId));
+            _output.GetStringBuilder().Clear();
+            viewer.GetReport(ReportViewerRequirements.BuildRequirements(retrieve.GetReportItemFromDatabase(expired, key, token), retrieve, key, token));
+            Assert.DoesNotContain("E1,Lee", _output.ToString());
 
             Assert.Equal("0", _api.Put<string>("api/reports/BADKEY/" + _auth.Split('/')[1], Item()));
         }

@@ -105,7 +105,8 @@ namespace ALSARA.Tests
             Assert.Equal(new DateTime(2026, 12, 1), report.ReportDate);
             Assert.Equal("rain", report.ExtraInfo);
             Assert.Equal(1, uow.DailyReports.Count());
-            uow.DailyReports.Delete(report);
+            uow.DailyReports.Delete(report.ReportID);
+            uow.DailyReports.Delete(report.ReportID + 1);
             uow.Commit();
             Assert.Equal(0, uow.DailyReports.Count());
 

@@ -140,6 +140,9 @@ namespace ALSARA.Data.Repositories
 
         public virtual void Delete(int id)
         {
+            var entity = DbContext.Set<T>().Find(id);
+            if (entity != null)
+                DbContext.Entry<T>(entity).State = EntityState.Deleted;
         }
 
         /// <summary>

@@ -97,6 +97,9 @@ namespace ALSARA.Data.Repositories.DailyReport
 
         public void Delete(int id)
         {
+            var entity = _dbContext.Set<T>().Find(id);
+            if (entity != null)
+                Delete(entity);
         }
 
         public int Count()

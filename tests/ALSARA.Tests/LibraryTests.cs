@@ -110,6 +110,13 @@ namespace ALSARA.Tests
             // The layout name is given only as the argument
             Assert.Equal("E7,W1,16,", fields.Aggregate("", (line, f) => export.RetrieveValue(f, card, "Comma Separated", line, '\t', 0)));
             Assert.Equal("E7  W1   16", fields.Aggregate("", (line, f) => export.RetrieveValue(f, card, "Fixed", line, '\t', (int)f["Length"])));
+
+            // In fixed width an empty value keeps its Length, so the next field starts at the same column.
+            var plain = new[] { Field("Data", "EmployeeID", 4), Field("Data", "Job", 6), Field("Data", "CostCode", 3) };
+            Func<DataRow, string> fixedLine = row => plain.Aggregate("", (line, f) => export.RetrieveValue(f, row, "Fixed", line, '\t', (int)f["Length"]));
+            var noJob = card.Table.Copy().Rows[0];
+            noJob["Job"] = "";
+            Assert.Equal(fixedLine(card).Replace("J100", "    "), fixedLine(noJob));
         }
 
         [Theory]

@@ -1397,8 +1397,8 @@ namespace ALSARA.Processes
                 }
                 else if (rowData[rowFields.Field<string>("Field")].ToString() == "")
                 {
-                    // An empty value adds nothing, because GetLine pads to width 0.
-                    line = GetLine(line, "", 0);
+                    // An empty value is padded to the layout row's Length, as a string is.
+                    line = GetLine(line, "", rowFields.Field<int?>("Length") ?? 0);
                 }
                 else
                 {

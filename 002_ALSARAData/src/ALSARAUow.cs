@@ -33,6 +33,8 @@ namespace ALSARA.Data
 
         private readonly RequirementHelpers _requirements;
 
+        private IDataTimeCardsTRepository _timeCards;
+
         public ALSARAUow()
         {
             // The context must exist first, because every helper built below takes it.
@@ -149,9 +151,9 @@ namespace ALSARA.Data
 
         public IDataTimeCardsTRepository TimeCards
         {
-            // A new instance on each get, so filters set on one TimeCards instance are not seen by
-            // a later read of this property.
-            get { return new DataTimeCardsTRepository(_requirements); }
+            // One instance per unit of work, so filters set by FilterTimeCards are seen by a later
+            // read of this property.
+            get { return _timeCards ?? (_timeCards = new DataTimeCardsTRepository(_requirements)); }
         }
 
         public ICalculatedTotalsTRepository CalculatedTotals
@@ -222,8 +224,7 @@ namespace ALSARA.Data
         #endregion
 
         /// <summary>
-        /// Save errors are logged, not rethrown; callers cannot tell from the return whether the
-        /// save worked.
+        /// Save errors are logged, then rethrown to the caller.
         /// </summary>
         public void Commit()
         {
@@ -234,6 +235,7 @@ namespace ALSARA.Data
             catch (Exception e)
             {
                 _logger.AddEntry("Commit Error", e);
+                throw;
             }
         }
 
@@ -300,8 +302,16 @@ namespace ALSARA.Data
             command.CommandText = sql;
 
             // CloseConnection ties the connection's life to the reader, so the caller must dispose
-            // the reader to release it.
-            return command.ExecuteReader(CommandBehavior.CloseConnection);
+            // the reader to release it; a failed query closes it here.
+            try
+            {
+                return command.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                conn.Dispose();
+                throw;
+            }
         }
 
         public bool Authenticate(string key, string token)
@@ -350,12 +360,12 @@ namespace ALSARA.Data
                             break;
                     }
                     // Example: today Thursday (4), payroll day 1 gives 3, so the start was three
-                    // days ago; it is negative when the payroll day falls later in the week.
+                    // days ago; when the payroll day falls later in the week it was last week.
                     int daysToPayrollStart = daysFromLast - payrollDay.Value;
                     // On the payroll day itself the previous start is a full week back, not today.
-                    if (daysToPayrollStart == 0)
+                    if (daysToPayrollStart <= 0)
                     {
-                        daysToPayrollStart = 7;
+                        daysToPayrollStart += 7;
                     }
 
                     begin = DateTime.Now;

@@ -36,8 +36,7 @@ namespace ALSARA.Data
         }
 
         /// <summary>
-        /// Save errors are logged, not rethrown, so a caller cannot tell from this call whether the
-        /// save succeeded.
+        /// Save errors are logged, then rethrown to the caller.
         /// </summary>
         public void Commit()
         {
@@ -48,6 +47,7 @@ namespace ALSARA.Data
             catch (Exception e)
             {
                 _logger.AddEntry("Commit Error", e);
+                throw;
             }
         }
 

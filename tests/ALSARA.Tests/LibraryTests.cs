@@ -242,6 +242,7 @@ namespace ALSARA.Tests
             public int Counter;
             public float Hours;
             public string _Note;
+            public float? Rate;
         }
 
         [Fact]
@@ -261,6 +262,8 @@ namespace ALSARA.Tests
             }
 
             Assert.Equal(typeof(float), table.Columns["Hours"].DataType);
+            Assert.Equal(typeof(float), table.Columns["Rate"].DataType);
+            Assert.Equal(typeof(float), new ALSARA.ORM.Helpers.ObjectHelpers().ObjectToDataTable(punch).Columns["Rate"].DataType);
             Assert.Equal(new object[] { 5, 7.5f, "late" }, new object[] { copy.Counter, copy.Hours, helpers.GetObjectFieldValue(copy, "Note") });
             Assert.Equal(new object[] { 5, 7.5f, "late" }, new object[] { read.Counter, read.Hours, read._Note });
         }
@@ -273,6 +276,15 @@ namespace ALSARA.Tests
             Assert.Equal(new object[] { 12, 0, 2.5, DateTime.MinValue }, new object[] { parse.IntSafeParse(" 12"), parse.IntSafeParse("x"), parse.DoubleSafeParse("2.5"), parse.DateTimeSafeParse("never") });
             Assert.Equal(new[] { true, true, false, true }, new[] { Utilities.BoolSafeParse("1", false), Utilities.BoolSafeParse("TRUE", false), Utilities.BoolSafeParse("yes", true), Utilities.BoolSafeParse(null, true) });
             Assert.Equal(new object[] { 7, 0, 1.5f, "-", "x" }, new object[] { Utilities.IntSafeParse((object)"7"), Utilities.IntSafeParse((object)null), Utilities.FloatSafeParse("1.5"), Utilities.StringSafeToString("", "-"), Utilities.StringSafeToString("x") });
+        }
+
+        [Fact]
+        public void EntityToolsAddHoursAndTakeTheTimeOfDayInMemory()
+        {
+            var tools = new EntityTools();
+            var date = new DateTime(2024, 3, 4, 8, 30, 15, 500);
+            Assert.Equal(new[] { date.AddHours(3), date.AddHours(4) }, new[] { tools.AddHours(date, 3), tools.AddHours(date, 3.5f) });
+            Assert.Equal(new TimeSpan(8, 30, 15), tools.TimeOfDay(date));
         }
 
         [Fact]

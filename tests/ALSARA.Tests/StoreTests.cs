@@ -1,5 +1,6 @@
 using System;
 using System.Data.Entity.Core.EntityClient;
+using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -110,10 +111,10 @@ namespace ALSARA.Tests
             uow.Commit();
             Assert.Equal(0, uow.DailyReports.Count());
 
-            // A failed save is logged, not thrown: the deleted report cannot be updated.
+            // A failed save is logged and thrown: the deleted report cannot be updated.
             report.ExtraInfo = Guid.NewGuid().ToString("N");
             uow.DailyReports.Update(report);
-            uow.Commit();
+            Assert.Throws<DbUpdateConcurrencyException>(() => uow.Commit());
             uow.Dispose();
             Assert.Contains("Commit Error", TodaysLog());
             Assert.Equal(0, new DailyReportUow(connString, new Logger()).DailyReports.Count());

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ALSARA.Data;
 using ALSARA.ORM;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -96,12 +97,25 @@ namespace ALSARA.Tests
         [Fact]
         public void SyncAndWorkOrderCardsAreTheCallersOnly()
         {
+            // The payroll week starts on tomorrow's weekday, six days ago; the sync reaches a week before
+            // that, so a card of ten days ago is in it.
             _api.Add(Punch("E1", "I", "s1"), Punch("E2", "I", "s2"), Punch("E1", "O", "s3"),
                 new Data_TimeCards_T { EmployeeID = "E2", PunchType = "I", DateIn = DateTime.Today.AddDays(-30), TimeIn = Noon, RealTimeIn = Noon, MobileID = "s4" },
+                new Data_TimeCards_T { EmployeeID = "E1", PunchType = "I", DateIn = DateTime.Today.AddDays(-10), TimeIn = Noon.AddDays(-10), RealTimeIn = Noon.AddDays(-10), MobileID = "s5" },
+                new Company_T { PayrollStartDay = ((int)DateTime.Today.DayOfWeek + 1) % 7 },
                 new Data_ReqHeader_T { ReqNumber = "WO1", TechnicianRef = "E1" },
                 new Data_TimeCards_T { EmployeeID = "E2", PunchType = "C", Job = "WO1", MobileID = "w1" });
 
-            Assert.Equal(new[] { "s1", "s3" }, _api.Get<JArray>("api/timecards/synctimecards/" + _auth).Select(x => (string)x["MobileID"]));
+            Assert.Equal(new[] { "s1", "s3", "s5" }, _api.Get<JArray>("api/timecards/synctimecards/" + _auth).Select(x => (string)x["MobileID"]));
+
+            // Each unit of work keeps the filters of its own caller, also while another caller's are set.
+            _api.Add(new Data_MobileLevels_T { LevelID = "D", LevelCode = "20", DeviceCode = "DEV2" });
+            var other = _api.SignInDevice(new Data_MobileDevice_T { DeviceCode = "DEV2", DeviceToken = "clock 2", EmployeeID = "E2", Level1AllFromLevel2 = true });
+            var first = new ALSARAUow();
+            var second = new ALSARAUow();
+            first.FilterTimeCards(_auth.Split('/')[0], _auth.Split('/')[1]);
+            second.FilterTimeCards(other.Split('/')[0], other.Split('/')[1]);
+            Assert.Equal(new[] { "s1", "s3", "s5" }, first.TimeCards.GetSyncTimeCards(_auth.Split('/')[0], _auth.Split('/')[1]).Select(x => x.MobileID));
             Assert.Equal(new[] { "w1" }, _api.Get<JArray>("api/timecards/workordertimecards/" + _auth).Select(x => (string)x["MobileID"]));
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using ALSARA.Data.Models;
 using ALSARA.ORM;
 using Newtonsoft.Json.Linq;
@@ -90,6 +91,8 @@ namespace ALSARA.Tests
 
             Assert.True(_api.Put<bool>("api/timeentry/delete/" + _employee, card));
             Assert.Empty(List("EmployeeAll", _employee));
+            // The card is gone, so deleting it again fails to save and says so.
+            Assert.False(_api.Send(HttpMethod.Put, "api/timeentry/delete/" + _employee, card).IsSuccessStatusCode);
         }
 
         [Fact]
@@ -99,6 +102,9 @@ namespace ALSARA.Tests
             var second = Card();
             _api.Add(first, second);
 
+            // Only the employee's supervisor approves, and only a card that exists.
+            Assert.False(_api.Put<bool>("api/timeentry/approve/" + _employee, new TimeEntryApproval { DataID = first.DataID, IsApproved = true }));
+            Assert.False(_api.Put<bool>("api/timeentry/approve/" + _supervisor, new TimeEntryApproval { DataID = 999, IsApproved = true }));
             Assert.True(_api.Put<bool>("api/timeentry/approve/" + _supervisor, new TimeEntryApproval { DataID = first.DataID, IsApproved = true }));
             using (var db = new ALSARAContext())
             {

@@ -172,9 +172,9 @@ namespace ALSARA.Helpers
             DataTable dt = new DataTable();
             for (int i = 0; i < obj.GetType().GetFields().Count(); i++)
             {
-                // Only public instance fields become columns, typed by the field type. The
-                // returned table has no rows.
-                dt.Columns.Add(obj.GetType().GetFields()[i].Name, obj.GetType().GetFields()[i].FieldType);
+                // Only public instance fields become columns, typed by the field type (a nullable
+                // one by its underlying type). The returned table has no rows.
+                dt.Columns.Add(obj.GetType().GetFields()[i].Name, Nullable.GetUnderlyingType(obj.GetType().GetFields()[i].FieldType) ?? obj.GetType().GetFields()[i].FieldType);
             }
             return dt;
         }

@@ -132,7 +132,7 @@ namespace ALSARA.Data.Helpers
         {
             foreach (var opt in udl.Replace("\r", "").Replace("\n", "").Split(';'))
             {
-                var optUpper = opt.ToUpper();
+                var optUpper = opt.Trim().ToUpper();
                 var optValue = TrimAfterEquals(opt);
                 if (optUpper.StartsWith("PASSWORD"))
                             _password = optValue;

@@ -41,7 +41,7 @@ namespace ALSARA.Data.Helpers
         /// </summary>
         public DateTime AddHours(DateTime? date, int diff)
         {
-            var added = EntityFunctions.AddHours(date, diff);
+            var added = date.HasValue ? date.Value.AddHours(diff) : (DateTime?)null;
             return added ?? default(DateTime);
         }
 
@@ -50,7 +50,7 @@ namespace ALSARA.Data.Helpers
             // Fractional hours are rounded to whole hours before the call. Math.Round uses
             // banker's rounding, so 2.5 gives 2 and 3.5 gives 4.
             var diffInt = (int)Math.Round(diff, 0);
-            var added = EntityFunctions.AddHours(date, diffInt);
+            var added = date.HasValue ? date.Value.AddHours(diffInt) : (DateTime?)null;
             return added ?? default(DateTime);
         }
 
@@ -62,12 +62,12 @@ namespace ALSARA.Data.Helpers
         {
             if (date != null)
             {
-                var timeOfDay = EntityFunctions.CreateDateTime(((DateTime)date).Year,
-                                                               ((DateTime)date).Month,
-                                                               ((DateTime)date).Day,
-                                                               ((DateTime)date).Hour,
-                                                               ((DateTime)date).Minute,
-                                                               ((DateTime)date).Second);
+                var timeOfDay = (DateTime?)new DateTime(((DateTime)date).Year,
+                                                        ((DateTime)date).Month,
+                                                        ((DateTime)date).Day,
+                                                        ((DateTime)date).Hour,
+                                                        ((DateTime)date).Minute,
+                                                        ((DateTime)date).Second);
                 if (timeOfDay != null)
                 {
                     var ts = ((DateTime)timeOfDay);

@@ -239,9 +239,10 @@ namespace ALSARA.Data.Helpers
 
                             }
 
-                            // This result is an in-memory list, not a database query, so callers
-                            // composing on it run in memory.
-                            return listJobs.AsQueryable();
+                            // Returned as a database query over the matched ids, so callers can
+                            // compose it into their own queries.
+                            var listJobIds = listJobs.Select(j => j.JobID).ToList();
+                            return jobs.Where(j => listJobIds.Contains(j.JobID));
                         }
 
                     }

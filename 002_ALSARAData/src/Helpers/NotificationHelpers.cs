@@ -232,12 +232,12 @@ namespace ALSARA.Data.Helpers
                 // USE LOGIN //
                 bool shouldUseLogin = Settings.GetValue("UseSMTPLogin", false);
 
-                var mail = new MailMessage(from, email)
+                using var mail = new MailMessage(from, email)
                 {
                     Subject = subject,
                     Body = message
                 };
-                var client = new SmtpClient(server);
+                using var client = new SmtpClient(server);
                 if (shouldUseIntegratedSecurity)
                 {
                     client.UseDefaultCredentials = false;

@@ -21,10 +21,9 @@ namespace ALSARA.Data.Repositories
         #region web defaults
 
         /// <summary>
-        /// Static, so filters set by one request apply to every instance and every later caller of
-        /// GetSyncTimeCards.
+        /// Set by SetTimeCardFilters on this instance, for its own later GetSyncTimeCards.
         /// </summary>
-        private static TimeCardFilters _filters;
+        private TimeCardFilters _filters;
 
         #endregion
 
@@ -188,7 +187,7 @@ namespace ALSARA.Data.Repositories
                 if (emp != null) return emp.EmployeeID;
             }
             if (txt.Contains("--"))
-                txt = txt.Trim().Substring(0, txt.IndexOf("--"));
+                txt = txt.Trim().Substring(0, txt.Trim().IndexOf("--"));
             return txt;
         }
 
@@ -224,8 +223,7 @@ namespace ALSARA.Data.Repositories
 
         public IEnumerable<Data_TimeCards_T> GetSyncTimeCards(string key, string token)
         {
-            // Returns nothing until SetTimeCardFilters has been called at least once in this
-            // process.
+            // Returns nothing until SetTimeCardFilters has been called on this instance.
             if (_filters != null && SecurityHelper.Authenticate(key, token))
             {
                 return GetFilteredTimeCards(_filters);

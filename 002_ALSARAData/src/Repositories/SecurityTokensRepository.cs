@@ -18,7 +18,7 @@ namespace ALSARA.Data.Repositories {
 				tokenRecord.CreateDate = DateTime.Now;
 				tokenRecord.Token = tokenId;
 				if (userName.ToUpper().StartsWith("DEVICE")) {
-					String deviceCode = userName.Replace("DEVICE", "");
+					String deviceCode = userName.Substring("DEVICE".Length);
 					var device = DbContext.Set<Data_MobileDevice_T>().FirstOrDefault(x => x.DeviceCode == deviceCode);
 					tokenRecord.DeviceCode = device != null ? device.DeviceCode : null;
 					tokenRecord.UserID = -314;

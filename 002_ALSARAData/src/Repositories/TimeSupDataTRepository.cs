@@ -85,7 +85,9 @@ namespace ALSARA.Data.Repositories {
 		public bool ReceiveTimeEntryCardApproval(ALSARA.Data.Models.TimeEntryApproval app, string key, string token) {
 			Logger.AddEntry("ReceiveTimeEntryCardApproval", key, token, Type);
 			if (SecurityHelper.Authenticate(key, token)) {
-				TimeSup_Data_T data = DbContext.TimeSup_Data_T.FirstOrDefault(x => x.DataID == app.DataID);
+				string supId = SecurityTokenHelpers.GetTokenEmployee(token).EmployeeID;
+				var emps = DbContext.Data_Employee_T.Where(x => x.Supervisor == supId).Select(y => y.EmployeeID);
+				TimeSup_Data_T data = DbContext.TimeSup_Data_T.FirstOrDefault(x => x.DataID == app.DataID && emps.Contains(x.EmployeeID));
 				if (data != null) {
 					if (app.IsApproved && !SubmitTimeEntryCard(app, key, token)) {
 						return false;
@@ -94,9 +96,10 @@ namespace ALSARA.Data.Repositories {
 					data.isRejected = app.IsRejected;
 					data.Issue = app.Issue;
 					Update(data, key, token);
+					return true;
 				}
 			}
-			return true;
+			return false;
 		}
 
 		public bool SubmitTimeEntryCard(ALSARA.Data.Models.TimeEntryApproval app, string key, string token) {

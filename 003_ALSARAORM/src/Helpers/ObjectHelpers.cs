@@ -111,7 +111,7 @@ namespace ALSARA.ORM.Helpers
             DataTable table = new DataTable();
             foreach (FieldInfo fi in obj.GetType().GetFields())
             {
-                table.Columns.Add(fi.Name, fi.FieldType);
+                table.Columns.Add(fi.Name, Nullable.GetUnderlyingType(fi.FieldType) ?? fi.FieldType);
             }
             return table;
         }
@@ -123,9 +123,9 @@ namespace ALSARA.ORM.Helpers
         {
             foreach (FieldInfo fi in obj.GetType().GetFields())
             {
-                // DBNull is not null, so it passes this check. Its ToString is empty, which makes
-                // TryParse fail and leaves numeric fields unchanged.
-                if (dr[fi.Name] != null)
+                // Null and DBNull columns are skipped, so those fields keep whatever value obj
+                // already held.
+                if (dr[fi.Name] != null && dr[fi.Name] != DBNull.Value)
                 {
                     // Numbers round-trip through text and the current culture, so "1,5" parses one
                     // way in a comma-decimal culture and another way elsewhere.

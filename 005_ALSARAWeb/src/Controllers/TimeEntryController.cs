@@ -66,10 +66,10 @@ namespace ALSARA.Web.Controllers
         [ActionName("approve")]
         public bool PutExistingTimeEntryCard(TimeEntryApproval app, string key, string token)
         {
-            Uow.TimeData.ReceiveTimeEntryCardApproval(app, key, token);
+            var result = Uow.TimeData.ReceiveTimeEntryCardApproval(app, key, token);
             Uow.Commit();
 
-            return true;
+            return result;
         }
 
         [ActionName("EmployeeActive")]

@@ -28,9 +28,9 @@ namespace ALSARA.Web
             config.Routes.MapHttpRoute(ControllerAndId, "api/{controller}/{id}/{key}/{token}", null, new { id = @"^\d+$" });
             config.Routes.MapHttpRoute(ControllerAndEmpIdString, "api/{controller}/{id}/{key}/{token}", null, new { id = @"employees|level1|reports|filters|images" });
             config.Routes.MapHttpRoute(ControllerAction, "api/{controller}/{action}/{key}/{token}");
+            config.Routes.MapHttpRoute(ControllerTakeSkip, "api/{controller}/{take}/{skip}/{key}/{token}", null, new { take = @"^\d+$", skip = @"^\d+$" });
             config.Routes.MapHttpRoute(ControllerActionId, "api/{controller}/{action}/{id}/{key}/{token}", null, new { id = @"^\d+$" });
             config.Routes.MapHttpRoute(ControllerAuth, "api/{controller}/{user}", null, new { user = "auth" });
-            config.Routes.MapHttpRoute(ControllerTakeSkip, "api/{controller}/{take}/{skip}/{key}/{token}", null, new { take = @"^\d+$", skip = @"^\d+$" });
             config.Routes.MapHttpRoute(ControllerOnlyNoAuth, "api/{controller}/{action}");
             config.Routes.MapHttpRoute(VersionController, "api/{controller}", null, new { controller = "version" });
 

@@ -21,7 +21,7 @@ namespace ALSARA.Tests
 
         public ReferenceDataTests()
         {
-            var j1 = new Data_Job_T { JobCode = "J1", Description = "Main street", JActive = true };
+            var j1 = new Data_Job_T { JobCode = "J1", Description = "Main street", JActive = true, JGLCode = "10, 30" };
             var j2 = new Data_Job_T { JobCode = "J2", Description = "Bridge", JActive = true };
             var j3 = new Data_Job_T { JobCode = "J3", Description = "Closed", JActive = false };
             _api.Add(j1, j2, j3,
@@ -116,6 +116,15 @@ namespace ALSARA.Tests
 
             Assert.Empty(_api.Get<JArray>("api/level3/" + WrongKey + _auth.Split('/')[1]));
             Assert.Empty(_api.Get<JArray>("api/level7/" + WrongKey + _auth.Split('/')[1]));
+
+            // A device taking the jobs of its departments (here by JGLCode) sees their phases, and
+            // with all cost codes also one that has no job or phase.
+            _api.Add(new Data_CostCode_T { CostCode = "C3", Description = "Office", Active = true },
+                new Data_MobileLevels_T { LevelID = "D", LevelCode = "10", DeviceCode = "DEV2" });
+            var other = _api.SignInDevice(new Data_MobileDevice_T { DeviceCode = "DEV2", DeviceToken = "dev 2", EmployeeID = "E2", Level3AllFromLevel2 = true, Level4Related = true, Level5All = true });
+            Assert.Equal(new[] { "P1" }, Codes("api/level4/" + other));
+            Assert.Equal(new[] { "C1", "C2", "C3" }, Codes("api/level5/" + other));
+            Assert.Contains("C3", Codes("api/level5/search?text=&take=10&skip=0&key=" + other.Replace("/", "&token=")));
         }
 
         [Fact]
@@ -153,6 +162,11 @@ namespace ALSARA.Tests
             Assert.Equal(new[] { "M2" }, _api.Get<JArray>("api/material/search?text=&take=2&skip=1&key=" + _auth.Replace("/", "&token="))
                 .Select(x => (string)x["Code"]));
             Assert.Empty(_api.Get<JArray>("api/vendors/search?text=&take=10&skip=0&key=BAD&token=" + _auth.Split('/')[1]));
+
+            // A page of one after skipping one is the second item, also by the search action's name.
+            foreach (var controller in new[] { "level1", "level2", "level3", "level4", "level5", "level7", "level8", "division", "equipment", "material", "vendors" })
+                Assert.Equal(search(controller, "").Skip(1).Take(1), Codes("api/" + controller + "/search/" + _auth + "?text=&take=1&skip=1"));
+            Assert.Single(_api.Get<JArray>("api/logs/1/0/" + _auth));
         }
 
         [Fact]

@@ -33,18 +33,24 @@ namespace ALSARA.Web.Controllers
                 var fileinfo = new FileInfo(file.LocalFileName);
                 var fileData = new Data_Images_T { ImageGuid = fileinfo.Name };
 
-                if (fileinfo.Exists)
+                try
                 {
-                    fileData.Image = File.ReadAllBytes(file.LocalFileName);
+                    if (fileinfo.Exists)
+                    {
+                        fileData.Image = File.ReadAllBytes(file.LocalFileName);
 
-                    //Persist the data
-                    fileData.PhysicalPath = file.Headers.ContentDisposition.FileName.Replace(@"""", @"");
-                    Uow.Images.Add(fileData, key, token);
-                    Uow.Commit();
+                        //Persist the data
+                        fileData.PhysicalPath = file.Headers.ContentDisposition.FileName.Replace(@"""", @"");
+                        Uow.Images.Add(fileData, key, token);
+                        Uow.Commit();
 
-                    result = new HttpResponseMessage(HttpStatusCode.OK);
+                        result = new HttpResponseMessage(HttpStatusCode.OK);
+                    }
                 }
-                fileinfo.Delete();
+                finally
+                {
+                    fileinfo.Delete();
+                }
             }
             return result;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using System.Web.Mvc;
+using System.Web.Http;
 using ALSARA.ORM;
 using ALSARA.Web.Models;
 using ALSARA.Data.Models;
@@ -46,7 +46,7 @@ namespace ALSARA.Web.Controllers
             }
 
             //return transformed
-            return results.Select(c => new LevelItem() { Code = c.JobCode, Description = c.Description }).Take(take).Skip(skip);
+            return results.Select(c => new LevelItem() { Code = c.JobCode, Description = c.Description }).Skip(skip).Take(take);
         }
     }
 }

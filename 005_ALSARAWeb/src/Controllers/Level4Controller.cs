@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using System.Web.Mvc;
+using System.Web.Http;
 using ALSARA.ORM;
 using ALSARA.Web.Models;
 using ALSARA.Data.Models;
@@ -86,7 +86,7 @@ namespace ALSARA.Web.Controllers
                     //if null then set parent as a -1
                     Level3 = c.Job != null ? c.Job.GetValueOrDefault() : -1,
                     Level3Code = GetJobCode(jobs, c.Job)
-                }).Take(take).Skip(skip);
+                }).Skip(skip).Take(take);
         }
     }
 }

@@ -4,7 +4,7 @@ using ALSARA.ORM;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Web.Mvc;
+using System.Web.Http;
 
 namespace ALSARA.Web.Controllers
 {
@@ -25,16 +25,14 @@ namespace ALSARA.Web.Controllers
         {
             var jobs = Uow.Jobs.GetFilteredResults(key, token).ToList();
             var phases = Uow.Phases.GetFilteredResults(key, token).ToList();
-            // Job.Value and PhaseID.Value throw InvalidOperationException if either is null, so a
-            // cost code with no job or phase fails the whole request even though GetJobCode and
-            // GetPhaseCode handle null.
+            // A cost code with no job or phase gets 0 for the missing ID and "" for its code.
             var lines = Uow.CostCodes.GetFilteredResults(key, token).ToList().Select(c => new Level5
             {
                 ID = c.CostCodeID,
                 Code = c.CostCode,
                 Description = c.Description,
-                Level3 = c.Job.Value,
-                Level4 = c.PhaseID.Value,
+                Level3 = c.Job ?? 0,
+                Level4 = c.PhaseID ?? 0,
                 Level3Code = GetJobCode(jobs, c.Job),
                 Level4Code = GetPhaseCode(phases, c.PhaseID)
             }).OrderBy(x => x.Code);
@@ -104,8 +102,8 @@ namespace ALSARA.Web.Controllers
                 ID = c.CostCodeID,
                 Code = c.CostCode,
                 Description = c.Description,
-                Level3 = c.Job.Value,
-                Level4 = c.PhaseID.Value,
+                Level3 = c.Job ?? 0,
+                Level4 = c.PhaseID ?? 0,
                 Level3Code = GetJobCode(jobs, c.Job),
                 Level4Code = GetPhaseCode(phases, c.PhaseID)
             }).Skip(skip).Take(take);

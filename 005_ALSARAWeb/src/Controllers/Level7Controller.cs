@@ -3,7 +3,7 @@ using ALSARA.Data.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Web.Mvc;
+using System.Web.Http;
 
 namespace ALSARA.Web.Controllers
 {

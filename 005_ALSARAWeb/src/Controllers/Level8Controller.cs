@@ -2,7 +2,7 @@ using ALSARA.Data.Contracts;
 using ALSARA.Data.Models;
 using ALSARA.ORM;
 using System.Linq;
-using System.Web.Mvc;
+using System.Web.Http;
 
 namespace ALSARA.Web.Controllers
 {
@@ -39,8 +39,8 @@ namespace ALSARA.Web.Controllers
                 results = Uow.Level8s.GetAll(key, token).Where(x => x.Level8.Contains(text) || x.Description.Contains(text));
             }
             return results.Select(c => new LevelItem() { Code = c.Level8, Description = c.Description })
-                .Take(take)
-                .Skip(skip);
+                .Skip(skip)
+                .Take(take);
         }
     }
 }

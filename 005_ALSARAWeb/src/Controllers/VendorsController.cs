@@ -2,7 +2,7 @@ using ALSARA.Data.Contracts;
 using ALSARA.Data.Models;
 using ALSARA.ORM;
 using System.Linq;
-using System.Web.Mvc;
+using System.Web.Http;
 
 namespace ALSARA.Web.Controllers
 {
@@ -38,8 +38,8 @@ namespace ALSARA.Web.Controllers
                 results = Uow.Vendors.GetAll(key, token).Where(x => x.VendorID.Contains(text) || x.VendorDesc.Contains(text));
             }
             return results.Select(c => new LevelItem() { Code = c.VendorID, Description = c.VendorDesc })
-                .Take(take)
-                .Skip(skip);
+                .Skip(skip)
+                .Take(take);
         }
     }
 }

@@ -156,14 +156,15 @@ namespace ALSARA.Reports
                     return null;
                 }
 
-                var archive = ZipFile.Open(file, ZipArchiveMode.Read);
+                using var archive = ZipFile.Open(file, ZipArchiveMode.Read);
                 var configFile = archive.Entries.FirstOrDefault(x => x.FullName.EndsWith("Configuration.json"));
                 if (configFile == null)
                 {
                     return null;
                 }
 
-                var configContents = new StreamReader(configFile.Open()).ReadToEnd();
+                using var configReader = new StreamReader(configFile.Open());
+                var configContents = configReader.ReadToEnd();
                 if (string.IsNullOrEmpty(configContents))
                 {
                     return null;
@@ -206,7 +207,7 @@ namespace ALSARA.Reports
                     File.Delete(fullFileName);
                 }
 
-                var archive = ZipFile.Open(file, ZipArchiveMode.Read);
+                using var archive = ZipFile.Open(file, ZipArchiveMode.Read);
                 var crystalFile = archive.Entries.FirstOrDefault(x => x.FullName.EndsWith(".rpt"));
                 if (crystalFile == null)
                 {
@@ -267,7 +268,7 @@ namespace ALSARA.Reports
                     return contents;
                 }
 
-                var archive = ZipFile.Open(file, ZipArchiveMode.Read);
+                using var archive = ZipFile.Open(file, ZipArchiveMode.Read);
                 var commandFile = archive.Entries.FirstOrDefault(x => x.FullName.EndsWith(fileText));
                 if (commandFile == null)
                 {

@@ -35,7 +35,7 @@ namespace ALSARA.Reports
         {
             try
             {
-                var crystalReport = new ReportDocument();
+                using var crystalReport = new ReportDocument();
                 var selectByValueIsList = false;
 
                 if (!string.IsNullOrEmpty(requirements.SelectByValue) 
@@ -187,7 +187,10 @@ namespace ALSARA.Reports
 
         public string ReplaceQueryStandardPlaceholders(string sql, ReportViewerRequirements requirements)
         {
-            sql = sql.Substring(sql.LastIndexOf("*/") + 2);
+            if (sql.Contains("*/"))
+            {
+                sql = sql.Substring(sql.LastIndexOf("*/") + 2);
+            }
             sql = sql.Replace("'%{{SEARCHTEXT}}%'", string.Format("'%{0}%'", EscapeSqlValue(requirements.SearchText)));
             sql = sql.Replace("'%{{SEARCHTEXT}}'", string.Format("'%{0}'", EscapeSqlValue(requirements.SearchText)));
             sql = sql.Replace("'{{SEARCHTEXT}}%'", string.Format("'{0}%'", EscapeSqlValue(requirements.SearchText)));

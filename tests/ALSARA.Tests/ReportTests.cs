@@ -38,7 +38,8 @@ namespace ALSARA.Tests
                     + "\"SelectQuery\":\"EmployeeID IN ({{VALUE}})\"}]}");
                 Entry(zip, "Query_All.sql", "/* all employees */\nSELECT EmployeeID, LastName FROM Data_Employee_T WHERE HireDate <= {{ENDDATE}} {{FILTERTEXT}} ORDER BY EmployeeID");
                 Entry(zip, "Query_Item.sql", "/* one selection */\nSELECT EmployeeID, LastName FROM Data_Employee_T WHERE {{SELECTQUERY}}");
-                Entry(zip, "SelectByList.sql", "/* selection list */\nSELECT {{SELECTBY}} WHERE 1 = 1 {{FILTERTEXT}} ORDER BY ID");
+                // The selection list query has no leading block comment.
+                Entry(zip, "SelectByList.sql", "SELECT {{SELECTBY}} WHERE 1 = 1 {{FILTERTEXT}} ORDER BY ID");
                 Entry(zip, "staff.rpt", "Staff list from {?DateFirst} to {?DateLast}");
             }
             _api.Add(Employee("E1", "Lee"), Employee("E2", "Kim"), Employee("E3", "Old"));
@@ -72,6 +73,14 @@ namespace ALSARA.Tests
                 writer.Write(text);
         }
 
+        /// <summary>
+        /// The report file can be replaced: reading it left no handle open.
+        /// </summary>
+        void AssertReportFileIsFree()
+        {
+            using (File.Open(Path.Combine(_folder, "staff.dmreport"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
+
         static Data_Employee_T Employee(string id, string last)
         {
             return new Data_Employee_T { EmployeeID = id, LastName = last, HireDate = new DateTime(2020, 1, 1) };
@@ -95,6 +104,10 @@ namespace ALSARA.Tests
             Assert.Equal("MULTI", (string)report["SelectBy"][0]["SelectQuery"]);
             Assert.Null((string)report["SelectBy"][0]["ListQuery"]);
             Assert.Null((string)report["FilterLevels"][0]["Where"]);
+            ReportRetrieve retrieve;
+            Viewer(out retrieve);
+            Assert.Equal("Staff", retrieve.GetReportConfigurationList().Single().ReportName);
+            AssertReportFileIsFree();
 
             Assert.Equal(JTokenType.Null, _api.Get<JToken>("api/reports/BADKEY/" + _auth.Split('/')[1]).Type);
         }
@@ -132,6 +145,7 @@ namespace ALSARA.Tests
             Assert.Equal(new[] { "E1,Lee", "E2,Kim" }, lines.SkipWhile(x => x != "EmployeeID,LastName").Skip(1));
             Assert.Contains(lines, x => x.StartsWith("DateLast,") && x.Contains("2026-01-31"));
             Assert.Equal("text/csv", _response.ContentType);
+            AssertReportFileIsFree();
 
             // Reading any saved link removes the expired ones; the expired link renders no rows.
             using (var db = new ALSARAContext())

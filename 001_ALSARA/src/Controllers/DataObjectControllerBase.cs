@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Data.OleDb;
 using System.Windows.Forms;
 using ALSARA.Helpers;
 
@@ -124,7 +125,8 @@ namespace ALSARA.Controllers
                 }
                 else
                 {
-                    query = _sqlHelpers.GetSelectQuery(TableName, PrimaryKey + "=" + _objectHelpers.GetObjectFieldValue(obj, PrimaryKey).ToString());
+                    query = _sqlHelpers.GetSelectQuery(TableName, PrimaryKey + "=?");
+                    query.Parameters.Add(new OleDbParameter(PrimaryKey, _objectHelpers.GetObjectFieldValue(obj, PrimaryKey)));
                     IDataReader reader = _sqlHelpers.Query(query);
                     if (((System.Data.Common.DbDataReader)reader).HasRows)
                     {

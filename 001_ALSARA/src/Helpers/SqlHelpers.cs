@@ -51,6 +51,8 @@ namespace ALSARA.Helpers {
 				_conn.Open();
 			}
 			_olecmd = new OleDbCommand(dbCall.Sql, _conn);
+			// Copies: a parameter belongs to one command, and UpdateData may run the same DbCall again.
+			_olecmd.Parameters.AddRange(dbCall.Parameters.Select(p => (OleDbParameter)((ICloneable)p).Clone()).ToArray());
 			return _olecmd.ExecuteReader();
 		}
 

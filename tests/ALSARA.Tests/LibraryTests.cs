@@ -121,6 +121,8 @@ namespace ALSARA.Tests
 
         [Theory]
         [InlineData("[Hours (Reg/OT/DT)] * 3", 1, "24")]
+        [InlineData("[Hour] * 3", 1, "24")]
+        [InlineData("[Hour] + [Hours (Reg/OT/DT)]", 2, "3")]
         [InlineData("[Hours (Reg/OT/DT)] + [Hours (Reg/OT/DT)]", 2, "3")]
         [InlineData("[RegularTime] - 2", 1, "6")]
         [InlineData("10 / 0", 1, "0")]

@@ -976,8 +976,8 @@ namespace ALSARA.Processes
                 double numT = 0;
                 double numP = 0;
                 // Formula spec: "left op right", split on single spaces. Each operand is a number,
-                // [Hours (Reg/OT/DT)] (two tokens) for the current pass's bucket, or [Name] resolved
-                // through the plain RetrieveValue.
+                // [Hour] (one token) or [Hours (Reg/OT/DT)] (two tokens) for the current pass's
+                // bucket, or [Name] resolved through the plain RetrieveValue.
                 string[] fieldInfo = rowFields.Field<string>("Field").Split(new char[] { ' ' });
 
                 // First param
@@ -1012,8 +1012,12 @@ namespace ALSARA.Processes
                             numT = 0;
                         }
 
-                        fieldInfo[1] = fieldInfo[2];
-                        fieldInfo[2] = fieldInfo[3];
+                        // The two-token form moves the operator and right operand into place.
+                        if (!fieldInfo[0].EndsWith("]"))
+                        {
+                            fieldInfo[1] = fieldInfo[2];
+                            fieldInfo[2] = fieldInfo[3];
+                        }
                     }
                     else
                     {

@@ -40,10 +40,10 @@ namespace ALSARA.Tests
             return card;
         }
 
-        static bool MatchPunches()
+        static bool MatchPunches(string customCode = "")
         {
             using (var db = new ALSARAContext())
-                return new MatchPunches(new MatchPunchesRequirements { Context = db, Logger = new Logger(), CustomCode = "" })
+                return new MatchPunches(new MatchPunchesRequirements { Context = db, Logger = new Logger(), CustomCode = customCode })
                     .ProcessPunches(db.Data_TimeCards_T.ToList());
         }
 
@@ -98,6 +98,19 @@ namespace ALSARA.Tests
             using (var db = new ALSARAContext())
             using (var image = Image.FromStream(new MemoryStream(db.Data_Images_T.Single(x => x.ImageGuid == merged).Image)))
                 Assert.Equal(new Size(6, 5), image.Size);
+        }
+
+        [Fact]
+        public void ForZalvabexTheOutPunchsCostCodeIsTCOther5()
+        {
+            var inPunch = Punch("E1", "I", 8);
+            inPunch.TCOther5 = "T5";
+            var outPunch = Punch("E1", "O", 16.5);
+            outPunch.CostCode = "CC9";
+            _api.Add(new Company_T { MatchPunchesThreshold = 600 }, inPunch, outPunch);
+
+            Assert.True(MatchPunches("ZALVABEX"));
+            Assert.Equal("CC9", Cards().Single().TCOther5);
         }
 
         [Fact]

@@ -274,8 +274,8 @@ namespace ALSARA.Processes
             newTc.CostCode = SelectValue(tcIn.CostCode, tcOut.CostCode);
             if (_customCode.ToUpper() == "ZALVABEX")
             {
-                // For ZALVABEX this value is overwritten at 241 unless TCOther5 is empty on both
-                // punches.
+                // For ZALVABEX this value stands; the punches' own TCOther5 fills it only when the
+                // out punch has no cost code.
                 newTc.TCOther5 = SelectValue(tcOut.CostCode);
             }
             newTc.Level7 = SelectValue(tcIn.Level7, tcOut.Level7);
@@ -285,7 +285,7 @@ namespace ALSARA.Processes
             newTc.TCOther2 = SelectValue(tcIn.TCOther2, tcOut.TCOther2);
             newTc.TCOther3 = SelectValue(tcIn.TCOther3, tcOut.TCOther3);
             newTc.TCOther4 = SelectValue(tcIn.TCOther4, tcOut.TCOther4);
-            newTc.TCOther5 = SelectValue(tcIn.TCOther5, tcOut.TCOther5);
+            newTc.TCOther5 = newTc.TCOther5 ?? SelectValue(tcIn.TCOther5, tcOut.TCOther5);
             newTc.TCOther6 = SelectValue(tcIn.TCOther6, tcOut.TCOther6);
             newTc.TCOther7 = SelectValue(tcIn.TCOther7, tcOut.TCOther7);
             newTc.TCOther8 = SelectValue(tcIn.TCOther8, tcOut.TCOther8);

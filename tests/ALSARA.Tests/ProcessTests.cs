@@ -122,28 +122,41 @@ namespace ALSARA.Tests
             Assert.Equal(new[] { "I", "O" }, Cards().Select(x => x.PunchType));
         }
 
+        static Data_TimeCards_T Card(int day, float hours, double startHour = 7)
+        {
+            var start = Monday.AddDays(day).AddHours(startHour);
+            return new Data_TimeCards_T { Counter = day + 1, EmployeeID = "E1", PunchType = "C", DateIn = start.Date, RealTimeIn = start, TimeStamp = start, TotalTime = hours, DateOut = start.Date, RealTimeOut = start.AddHours(hours) };
+        }
+
         static CalculatedTotals_T Total(int day, float hours)
         {
-            var start = Monday.AddDays(day).AddHours(7);
-            return new Data_TimeCards_T { Counter = day + 1, EmployeeID = "E1", PunchType = "C", DateIn = start.Date, RealTimeIn = start, TimeStamp = start, TotalTime = hours }
-                .ConvertToCalculatedTotals();
+            return Card(day, hours).ConvertToCalculatedTotals();
+        }
+
+        static bool ApplyPremiumPolicies(Data_PremiumPolicy_T policy, params CalculatedTotals_T[] totals)
+        {
+            return ApplyPremiumPolicies(policy, r => { }, totals);
         }
 
         /// <summary>
-        /// Runs the policy for E1 (20 an hour, billed at 30) over the week from Monday.
+        /// Runs the policy for E1 (20 an hour, billed at 30) over the week from Monday; setup may change the requirements first.
         /// </summary>
-        static bool ApplyPremiumPolicies(Data_PremiumPolicy_T policy, params CalculatedTotals_T[] totals)
+        static bool ApplyPremiumPolicies(Data_PremiumPolicy_T policy, Action<PremiumPolicyRequirements> setup, params CalculatedTotals_T[] totals)
         {
             policy.PremiumPolicyID = 1;
             using (var db = new ALSARAContext())
-                return new PremiumPolicies(new PremiumPolicyRequirements
+            {
+                var requirements = new PremiumPolicyRequirements
                 {
                     ALSARAContext = db, Logger = new Logger(), CustomCode = "", Progress = (text, i, n) => { },
                     PeriodStartDate = Monday, PeriodEndDate = Monday.AddDays(6), Company = new Company_T { PayrollStartDay = 1 },
                     PremiumPolicies = new[] { policy }, PremiumPoliciesMinHours = new Data_PremiumPolicyMinHours_T[0],
                     Employees = new[] { new Data_Employee_T { EmployeeID = "E1", PremiumPolicyID = 1, HourlyRate = 20, BillRate = 30 } },
                     Schedules = new Data_Schedule_T[0], TimeCards = new Data_TimeCards_T[0], Jobs = new Data_Job_T[0], CalculatedTotals = totals
-                }).ApplyPremiumPolicies();
+                };
+                setup(requirements);
+                return new PremiumPolicies(requirements).ApplyPremiumPolicies();
+            }
         }
 
         /// <summary>
@@ -186,6 +199,25 @@ namespace ALSARA.Tests
             Assert.False(ApplyPremiumPolicies(new Data_PremiumPolicy_T { DailyPolicy = true, DailyOTHours = 8 }, totals));
 
             Assert.Equal(new[] { "8/2/0 220", "10/0/0 200", "8/2/0 220" }, totals.Select(Split));
+        }
+
+        [Fact]
+        public void JobDailyRulesSplitTheirJobsTotalsAndTheEmployeesOwnPolicyKeepsThatSplit()
+        {
+            var cards = new[] { Card(0, 10) };
+            foreach (var card in cards)
+                card.Job = "J1";
+            var totals = cards.Select(x => x.ConvertToCalculatedTotals()).ToArray();
+
+            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { WeeklyPolicy = true, WeeklyOTHours = 40 }, r =>
+            {
+                r.IsJobDailyPremiumPolicy = true;
+                r.PremiumPolicies = r.PremiumPolicies.Concat(new[] { new Data_PremiumPolicy_T { PremiumPolicyID = 2, DailyOTHours = 8 } }).ToArray();
+                r.Jobs = new[] { new Data_Job_T { JobCode = "J1", PayPolicyID = 1, JobPremiumPolicyID = 2 } };
+                r.TimeCards = cards;
+            }, totals));
+
+            Assert.Equal(new[] { "8/2/0 220" }, totals.Select(Split));
         }
 
         [Fact]

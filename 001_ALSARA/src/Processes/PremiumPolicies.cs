@@ -161,9 +161,10 @@ namespace ALSARA.Processes
                                             .ToList();
 
                                         // Any earlier OT/DT split is folded back into regular
-                                        // time. Each pass then starts from TotalTime and is not
+                                        // time, except the split the job daily rules just made.
+                                        // Each pass then starts from TotalTime and is not
                                         // counted twice.
-                                        foreach (var tot in premiumTots.Where(x => x.OverTime > 0 || x.DoubleTime > 0).ToList())
+                                        foreach (var tot in premiumTots.Where(x => !_isJobDailyPremiumPolicy && (x.OverTime > 0 || x.DoubleTime > 0)).ToList())
                                         {
                                             tot.RegularTime = tot.TotalTime ?? 0;
                                             tot.OverTime = 0;

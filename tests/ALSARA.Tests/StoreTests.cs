@@ -1,11 +1,13 @@
 using System;
 using System.Data.Entity.Core.EntityClient;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
+using System.Threading;
 using ALSARA.Aspects;
 using ALSARA.Controllers;
 using ALSARA.Data;
@@ -33,6 +35,7 @@ namespace ALSARA.Tests
             public string Name;
             public int Size;
             public bool Active;
+            public double Hours;
         }
 
         [Fact]
@@ -41,13 +44,24 @@ namespace ALSARA.Tests
             // Mono cannot construct an OleDbConnection, so the helpers get no connection: only the SQL is built here.
             var logs = new LogsHelpers();
             var sql = new SqlHelpers((DatabaseHelpers)FormatterServices.GetUninitializedObject(typeof(DatabaseHelpers)), new ObjectHelpers(), new StringHelpers(logs), logs);
-            var crew = new Crew { CrewID = 7, Name = "O'Hara", Size = 4, Active = true };
+            var crew = new Crew { CrewID = 7, Name = "O'Hara", Size = 4, Active = true, Hours = 7.5 };
             var changed = (Crew)crew.Clone();
             changed.Size = 5;
-
-            Assert.Equal("INSERT INTO Crew_T (Name, Size, Active) VALUES ('O''Hara',4,'True')", sql.GetInsertQuery(crew, "Crew_T", "CrewID").Sql);
+            // Numbers keep their decimal point where the culture writes a comma
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("INSERT INTO Crew_T (Name, Size, Active, Hours) VALUES ('O''Hara',4,'True',7.5)", sql.GetInsertQuery(crew, "Crew_T", "CrewID").Sql);
+                Assert.Equal("UPDATE Crew_T SET Size=5 WHERE Hours=7.5", sql.GetUpdateQuery(changed, crew, "Crew_T", "Hours").Sql);
+                Assert.Equal("UPDATE Crew_T SET Name='O''Hara',Size=4,Active='True',Hours=7.5 WHERE CrewID=7", sql.GetUpdateQuery(crew, null, "Crew_T", "CrewID").Sql);
+                Assert.Equal("DELETE FROM Crew_T WHERE Hours = 7.5", sql.GetDeleteQuery(crew, "Crew_T", "Hours").Sql);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.Equal("UPDATE Crew_T SET Size=5 WHERE CrewID=7", sql.GetUpdateQuery(changed, crew, "Crew_T", "CrewID").Sql);
-            Assert.Equal("UPDATE Crew_T SET Name='O''Hara',Size=4,Active='True' WHERE CrewID=7", sql.GetUpdateQuery(crew, null, "Crew_T", "CrewID").Sql);
             Assert.Equal("DELETE FROM Crew_T WHERE CrewID = 7", sql.GetDeleteQuery(crew, "Crew_T", "CrewID").Sql);
             Assert.Equal("DELETE FROM Crew_T WHERE Name = 'O''Hara'", sql.GetDeleteQuery(crew, "Crew_T", "Name").Sql);
             Assert.Equal("SELECT * FROM Crew_T WHERE CrewID=7", sql.GetSelectQuery("Crew_T", "CrewID=7").Sql);

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -81,7 +82,7 @@ namespace ALSARA.Helpers {
 				}else if(NeedsQuotes(val)) {
 					end = end + "'" + EscapeQuotes(val.ToString()) + "',";
 				} else {
-					end = end + val.ToString() + ",";
+					end = end + Convert.ToString(val, CultureInfo.InvariantCulture) + ",";
 				}
 			}
 			begin = _stringHelpers.TrimEndComma(begin);
@@ -109,7 +110,7 @@ namespace ALSARA.Helpers {
 					if(NeedsQuotes(val)) {
 						end = end + "'" + EscapeQuotes(val.ToString()) + "'";
 					} else {
-						end = end + val.ToString();
+						end = end + Convert.ToString(val, CultureInfo.InvariantCulture);
 					}
 				} else if(exist == null || !val.Equals(existVal)){
 					begin = begin + f.Name + "=";
@@ -120,7 +121,7 @@ namespace ALSARA.Helpers {
 					}else if(NeedsQuotes(val)) {
 						begin = begin + "'" + EscapeQuotes(val.ToString()) + "',";
 					} else {
-						begin = begin + val.ToString() + ",";
+						begin = begin + Convert.ToString(val, CultureInfo.InvariantCulture) + ",";
 					}
 				}
 			}
@@ -137,7 +138,7 @@ namespace ALSARA.Helpers {
 			if(NeedsQuotes(fieldinfo)) {
 				delete = delete + "'" + EscapeQuotes(fieldinfo.ToString()) + "'";
 			} else {
-				delete += fieldinfo.ToString();
+				delete += Convert.ToString(fieldinfo, CultureInfo.InvariantCulture);
 			}
 			
 			result.Sql = delete;

@@ -95,7 +95,7 @@ namespace ALSARA.Tests
             return new ExportLogic(new ParseHelpers(null), new LogsHelpers(), lookups)
             {
                 RegPayCode = "REG", OTPayCode = "OT", DTPayCode = "DT", i = 1,
-                Data_PayType_T = Table("PayType,ExportAs", "WORK", "W1"),
+                Data_PayType_T = Table("PayType,ExportAs", "WORK", "W1", "SICK", null),
                 Data_CostCode_T = Table("CostCode,CCOther2", "C1", "Crew 5")
             };
         }
@@ -154,13 +154,15 @@ namespace ALSARA.Tests
         [Theory]
         [InlineData("CCOther2", "Crew 5")]
         [InlineData("Pay Code", "W1")]
+        [InlineData("Pay Code", "REG", "SICK")]
         [InlineData("DateIn", "03/04/2024")]
         [InlineData("Sql:SELECT 1", "ERROR")]
         [InlineData("NoSuchField", "****NONE****")]
-        public void NamedFieldsGiveTheirValueOrTheCodesOwnMarks(string field, string expected)
+        public void NamedFieldsGiveTheirValueOrTheCodesOwnMarks(string field, string expected, string punchType = "WORK")
         {
             DataRow card;
             var export = Export(out card);
+            card["PunchType"] = punchType;
 
             Assert.Equal(expected, export.RetrieveValue(Field("Data", field), card));
         }

@@ -260,7 +260,7 @@ namespace ALSARA.Processes
                     // Check if they have a mapping on the paychex side
                     var pt1 = from p in Data_PayType_T.AsEnumerable()
                               where p.Field<string>("PayType") == row["PunchType"].ToString()
-                              where p["ExportAs"] != null
+                              where p.Field<string>("ExportAs") != null
                               select p;
 
                     if (pt1.ToArray().Length == 0)
@@ -548,7 +548,7 @@ namespace ALSARA.Processes
                         {
                             var pt1 = from p in Data_PayType_T.AsEnumerable()
                                       where p.Field<string>("PayType") == rowData["PunchType"].ToString()
-                                      where p["ExportAs"] != null
+                                      where p.Field<string>("ExportAs") != null
                                       select p;
                             if (pt1.ToList().Count > 0)
                             {
@@ -627,7 +627,7 @@ namespace ALSARA.Processes
                             // Check if they have a mapping on the paychex side
                             var pt1 = from p in Data_PayType_T.AsEnumerable()
                                       where p.Field<string>("PayType") == rowData["PunchType"].ToString()
-                                      where p["ExportAs"] != null
+                                      where p.Field<string>("ExportAs") != null
                                       select p;
 
                             if (pt1.ToArray().Length == 0)
@@ -671,7 +671,7 @@ namespace ALSARA.Processes
                     {
                         var pt1 = from p in Data_PayType_T.AsEnumerable()
                                   where p.Field<string>("PayType") == rowData["PunchType"].ToString()
-                                  where p["ExportAs"] != null
+                                  where p.Field<string>("ExportAs") != null
                                   select p;
 
                         if (pt1.ToList().Count > 0)

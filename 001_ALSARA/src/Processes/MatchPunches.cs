@@ -310,14 +310,9 @@ namespace ALSARA.Processes
                     Bitmap b1 = null;
                     Bitmap b2 = null;
 
-                    using (MemoryStream memstr = new MemoryStream(imageIn.Image))
-                    {
-                        b1 = new Bitmap(memstr);
-                    }
-                    using (MemoryStream memstr = new MemoryStream(imageOut.Image))
-                    {
-                        b2 = new Bitmap(memstr);
-                    }
+                    // GDI+ reads a bitmap's stream for the bitmap's whole life, so the streams stay open.
+                    b1 = new Bitmap(new MemoryStream(imageIn.Image));
+                    b2 = new Bitmap(new MemoryStream(imageOut.Image));
 
                     var mergeImages = MergeImages(new List<Bitmap> { b1, b2 });
 

@@ -128,6 +128,18 @@ namespace ALSARA.Tests
             return new Data_TimeCards_T { Counter = day + 1, EmployeeID = "E1", PunchType = "C", DateIn = start.Date, RealTimeIn = start, TimeStamp = start, TotalTime = hours, DateOut = start.Date, RealTimeOut = start.AddHours(hours) };
         }
 
+        /// <summary>
+        /// Holiday hours at 13:00, after the day's work.
+        /// </summary>
+        static Data_TimeCards_T HolidayCard(int day, float hours)
+        {
+            var card = Card(day, 0, 13);
+            card.Counter = 10 + day;
+            card.PunchType = "H";
+            card.OtherHours = hours;
+            return card;
+        }
+
         static CalculatedTotals_T Total(int day, float hours)
         {
             return Card(day, hours).ConvertToCalculatedTotals();
@@ -182,11 +194,12 @@ namespace ALSARA.Tests
         [Fact]
         public void ADailyPolicySplitsEachDayAtItsOvertimeAndDoubleTimeHours()
         {
-            var totals = new[] { Total(0, 10), Total(1, 13), Total(2, 6) };
+            // Thursday's 4 holiday hours count toward its limit
+            var totals = new[] { Total(0, 10), Total(1, 13), Total(2, 6), Total(3, 6), HolidayCard(3, 4).ConvertToCalculatedTotals() };
 
-            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { DailyPolicy = true, DailyOTHours = 8, DailyDTHours = 12 }, totals));
+            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { DailyPolicy = true, DailyOTHours = 8, DailyDTHours = 12, CountHolidayTowardWeekly = true }, totals));
 
-            Assert.Equal(new[] { "8/2/0 220", "8/4/1 320", "6/0/0 120" }, totals.Select(Split));
+            Assert.Equal(new[] { "8/2/0 220", "8/4/1 320", "6/0/0 120", "4/2/0 140" }, totals.Take(4).Select(Split));
         }
 
         [Fact]
@@ -204,7 +217,8 @@ namespace ALSARA.Tests
         [Fact]
         public void JobDailyRulesSplitTheirJobsTotalsAndTheEmployeesOwnPolicyKeepsThatSplit()
         {
-            var cards = new[] { Card(0, 10) };
+            // Tuesday's 4 holiday hours count toward its limit
+            var cards = new[] { Card(0, 10), Card(1, 6), HolidayCard(1, 4) };
             foreach (var card in cards)
                 card.Job = "J1";
             var totals = cards.Select(x => x.ConvertToCalculatedTotals()).ToArray();
@@ -212,12 +226,12 @@ namespace ALSARA.Tests
             Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { WeeklyPolicy = true, WeeklyOTHours = 40 }, r =>
             {
                 r.IsJobDailyPremiumPolicy = true;
-                r.PremiumPolicies = r.PremiumPolicies.Concat(new[] { new Data_PremiumPolicy_T { PremiumPolicyID = 2, DailyOTHours = 8 } }).ToArray();
+                r.PremiumPolicies = r.PremiumPolicies.Concat(new[] { new Data_PremiumPolicy_T { PremiumPolicyID = 2, DailyOTHours = 8, CountHolidayTowardWeekly = true } }).ToArray();
                 r.Jobs = new[] { new Data_Job_T { JobCode = "J1", PayPolicyID = 1, JobPremiumPolicyID = 2 } };
                 r.TimeCards = cards;
             }, totals));
 
-            Assert.Equal(new[] { "8/2/0 220" }, totals.Select(Split));
+            Assert.Equal(new[] { "8/2/0 220", "4/2/0 140" }, totals.Take(2).Select(Split));
         }
 
         [Fact]

@@ -1333,10 +1333,10 @@ namespace ALSARA.Processes
 
                         // The count restarts at a new work day, as set by DayBegin, or at a new
                         // employee. It is seeded with the other hours SumOtherHours counts for
-                        // that date.
+                        // that date, in minutes.
                         if ((last == null) || IsNextDay(last, total, dayBegin) || last.EmployeeID != total.EmployeeID)
                         {
-                            totalMinutes = SumOtherHours(policy, emp, total.DateIn.Value, total.DateIn.Value, totals);
+                            totalMinutes = SumOtherHours(policy, emp, total.DateIn.Value, total.DateIn.Value, totals) * 60;
                         }
 
                         totalMinutes += regularTime*60;
@@ -1680,9 +1680,9 @@ namespace ALSARA.Processes
                                 _logger.WriteToLog("Error summing other hours.", e);
                             }
 
-                            // The counted other hours seed the running total before this punch's
-                            // minutes are added.
-                            totalMinutes = otherHours;
+                            // The counted other hours seed the running total, in minutes, before
+                            // this punch's minutes are added.
+                            totalMinutes = otherHours * 60;
                         }
 
                         // Counts TotalTime rather than regular time, so time already made premium

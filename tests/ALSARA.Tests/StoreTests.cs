@@ -62,6 +62,8 @@ namespace ALSARA.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
             Assert.Equal("UPDATE Crew_T SET Size=5 WHERE CrewID=7", sql.GetUpdateQuery(changed, crew, "Crew_T", "CrewID").Sql);
+            // Nothing changed: no statement
+            Assert.Equal("", sql.GetUpdateQuery(crew, crew.Clone(), "Crew_T", "CrewID").Sql);
             Assert.Equal("DELETE FROM Crew_T WHERE CrewID = 7", sql.GetDeleteQuery(crew, "Crew_T", "CrewID").Sql);
             Assert.Equal("DELETE FROM Crew_T WHERE Name = 'O''Hara'", sql.GetDeleteQuery(crew, "Crew_T", "Name").Sql);
             Assert.Equal("SELECT * FROM Crew_T WHERE CrewID=7", sql.GetSelectQuery("Crew_T", "CrewID=7").Sql);

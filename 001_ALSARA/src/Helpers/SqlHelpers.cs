@@ -127,7 +127,8 @@ namespace ALSARA.Helpers {
 			}
 			begin = _stringHelpers.TrimEndComma(begin);
 			end = _stringHelpers.TrimEndComma(end);
-			result.Sql = begin + " " + end;
+			// With no changed field there is nothing to update, and NonQuery skips an empty Sql.
+			result.Sql = begin == "UPDATE " + table + " SET" ? "" : begin + " " + end;
 			return result;
 		}
 

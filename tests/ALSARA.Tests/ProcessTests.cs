@@ -101,6 +101,18 @@ namespace ALSARA.Tests
         }
 
         [Fact]
+        public void WhenTheMergedPhotoCannotBeSavedThePairIsStillMatched()
+        {
+            _api.Add(new Company_T { MatchPunchesThreshold = 600 }, new Data_Images_T { ImageGuid = "in", Image = Png(4, 3) },
+                new Data_Images_T { ImageGuid = "out", Image = Png(2, 5) }, Punch("E1", "I", 8, "in"), Punch("E1", "O", 16.5, "out"));
+            using (var db = new ALSARAContext())
+                db.Database.ExecuteSqlCommand("CREATE TRIGGER NoImages BEFORE INSERT ON Data_Images_T BEGIN SELECT RAISE(ABORT, 'disk full'); END");
+
+            Assert.True(MatchPunches());
+            Assert.Equal("IN:in,OUT:out", Cards().Single().ImageID);
+        }
+
+        [Fact]
         public void ForZalvabexTheOutPunchsCostCodeIsTCOther5()
         {
             var inPunch = Punch("E1", "I", 8);

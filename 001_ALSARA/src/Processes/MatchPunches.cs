@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Entity;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -302,6 +303,7 @@ namespace ALSARA.Processes
             // to both IDs.
             if (!String.IsNullOrEmpty(tcIn.ImageID) && !String.IsNullOrEmpty(tcOut.ImageID))
             {
+                Data_Images_T newImage = null;
                 try
                 {
                     var imageIn = _context.Data_Images_T.FirstOrDefault(x => x.ImageGuid == tcIn.ImageID);
@@ -316,7 +318,7 @@ namespace ALSARA.Processes
 
                     var mergeImages = MergeImages(new List<Bitmap> { b1, b2 });
 
-                    var newImage = new Data_Images_T
+                    newImage = new Data_Images_T
                     {
                         CreateDate = DateTime.Now,
                         ImageGuid = Guid.NewGuid().ToString(),
@@ -331,6 +333,9 @@ namespace ALSARA.Processes
                 }
                 catch (Exception)
                 {
+                    // An image that failed to save is no longer tracked, so the final save keeps the batch.
+                    if (newImage != null)
+                        _context.Entry(newImage).State = EntityState.Detached;
                     newTc.ImageID = String.Format("IN:{0},OUT:{1}", SelectValue(tcIn.ImageID, "NONE"), SelectValue(tcOut.ImageID, "NONE"));
                 }
             }

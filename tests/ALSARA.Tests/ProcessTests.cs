@@ -247,6 +247,24 @@ namespace ALSARA.Tests
         }
 
         [Fact]
+        public void MinimumHoursBandsExtendEachDaysLastPunchOfTheEmployee()
+        {
+            // Days of 3 hours are brought up to 4; E2 is on no policy.
+            var other = Card(0, 3);
+            other.Counter = 20;
+            other.EmployeeID = "E2";
+            var cards = new[] { Card(0, 3), Card(1, 3), other };
+
+            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T(), r =>
+            {
+                r.PremiumPoliciesMinHours = new[] { new Data_PremiumPolicyMinHours_T { PremiumPolicyID = 1, Value1 = 0, Value2 = 4, MinHours = 5 } };
+                r.TimeCards = cards;
+            }, cards.Select(x => x.ConvertToCalculatedTotals()).ToArray()));
+
+            Assert.Equal(new DateTime?[] { Monday.AddHours(11), Monday.AddDays(1).AddHours(11), Monday.AddHours(10) }, cards.Select(x => x.RealTimeOut));
+        }
+
+        [Fact]
         public void AConsecutivePolicyCountsTheStoredDaysBeforeThePeriod()
         {
             // Six 8-hour days stored before the period make the period's Monday the seventh in a row.

@@ -628,11 +628,10 @@ namespace ALSARA.Processes
 
                         var counter1 = -1;
 
-                        // temp is not reset per date, so it keeps growing across the dates in the
-                        // loop.
-                        temp += tempold;
+                        // Each date counts afresh, and only this employee's totals of that date.
+                        temp = tempold;
                         tempold = 0;
-                        foreach (var tot in totals.Where(total => total.HasTime && total.IsWorkHours))
+                        foreach (var tot in totals.Where(total => total.HasTime && total.IsWorkHours && total.EmployeeID == emp.EmployeeID && total.DateIn != null && total.DateIn.Value.Date == date))
                         {
                             temp += tot.TotalTime ?? 0;
                             counter1 = tot.Counter;

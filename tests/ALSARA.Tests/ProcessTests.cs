@@ -265,6 +265,31 @@ namespace ALSARA.Tests
         }
 
         [Fact]
+        public void RobinsAddsEachQualifyingDaysMinimumAfterItsLastPunchAndMarksItHandled()
+        {
+            var cards = new[] { Card(0, 3), Card(1, 3) };
+            foreach (var card in cards)
+            {
+                card.TimeOut = card.RealTimeOut;
+                card.TCOther7 = 0;
+            }
+
+            using (var db = new ALSARAContext())
+            {
+                Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { MinimumPolicy = true, MinimumQualifier = 2, MinimumHours = 60 }, r =>
+                {
+                    r.CustomCode = "ROBINS";
+                    r.ALSARAContext = db;
+                    r.TimeCards = cards;
+                }));
+
+                var added = db.Data_TimeCards_T.Local.ToList();
+                Assert.Equal(new DateTime?[] { Monday.AddHours(10), Monday.AddDays(1).AddHours(10) }, added.Select(x => x.TimeIn));
+                Assert.Equal(new int?[] { -60, -60, -60, -60 }, cards.Concat(added).Select(x => x.TCOther7));
+            }
+        }
+
+        [Fact]
         public void AConsecutivePolicyCountsTheStoredDaysBeforeThePeriod()
         {
             // Six 8-hour days stored before the period make the period's Monday the seventh in a row.

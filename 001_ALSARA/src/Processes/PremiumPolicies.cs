@@ -1777,6 +1777,7 @@ namespace ALSARA.Processes
                          join tc in timeCards on emp.EmployeeID equals tc.EmployeeID
                          join pp in policies on emp.PremiumPolicyID equals pp.PremiumPolicyID
                          where tc.EmployeeID == empByDate.EmployeeID
+                         where tc.DateIn == empByDate.DateIn
                          where pp.MinimumPolicy
                          orderby tc.Counter ascending
                          select new
@@ -1894,7 +1895,7 @@ namespace ALSARA.Processes
                                     var newPunch = new Data_TimeCards_T
                                     {
                                         EmployeeID = punch.EmployeeID,
-                                        TCOther7 = punch.TCOther7,
+                                        TCOther7 = (int)-(value),
                                         DateIn = endDayDate.Date,
                                         TimeIn = endDayDate,
                                         RealTimeIn = endDayDate,

@@ -415,12 +415,14 @@ namespace ALSARA.Processes
                     total.RegularTime = total.RegularTime - otInterval;
                     leftOver = 0.0f; // reset leftover, so overtime is not applied twice
 
+                    // Overtime stops at zero; what could not be taken here is taken from the
+                    // next total.
                     if ((total.OverTime ?? 0) < 0)
                     {
                         var difference = (0.0f - (float) total.OverTime);
-                        total.OverTime = total.OverTime - difference;
-                        total.RegularTime = total.RegularTime + difference;
-                        leftOver = difference;
+                        total.OverTime = total.OverTime + difference;
+                        total.RegularTime = total.RegularTime - difference;
+                        leftOver = -difference;
                     }
                 }
             }

@@ -204,6 +204,19 @@ namespace ALSARA.Tests
         }
 
         [Fact]
+        public void TorvalioSpreadsWeeklyOvertimeOverProductionTotalsWithOrWithoutOtherHours()
+        {
+            var totals = Enumerable.Range(0, 5).Select(day => Total(day, 10)).ToArray();
+            foreach (var total in totals)
+                total.CostCode = "1";
+            totals[0].OtherHours = null;
+
+            Assert.True(ApplyPremiumPolicies(new Data_PremiumPolicy_T { WeeklyPolicy = true, WeeklyOTHours = 40 }, r => r.CustomCode = "TORVALIO", totals));
+
+            Assert.Equal(Enumerable.Repeat("8/2/0 220", 5), totals.Select(Split));
+        }
+
+        [Fact]
         public void ADailyPolicySplitsEachDayAtItsOvertimeAndDoubleTimeHours()
         {
             // Thursday's 4 holiday hours count toward its limit

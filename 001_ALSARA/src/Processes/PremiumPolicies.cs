@@ -331,7 +331,7 @@ namespace ALSARA.Processes
             var filteredTotals = totals.Where(x => (x.TotalTime ?? 0) > 0 || (x.PunchType == "H" && (x.OtherHours ?? 0) > 0));
 
             // 1. Calculate total employee hours to verify if the threshold was surpassed.
-            var totalHoursInMinutes = filteredTotals.Sum(x => x.TotalTime + x.OtherHours) * 60;
+            var totalHoursInMinutes = filteredTotals.Sum(x => (x.TotalTime ?? 0) + (x.OtherHours ?? 0)) * 60;
 
             if (totalHoursInMinutes <= otThreshold)
                 return;
@@ -340,11 +340,11 @@ namespace ALSARA.Processes
 
             // Non Production
             var nonProductionHours = Round(filteredTotals.Where(x => x.CostCode != "1")
-                .Sum(x => x.TotalTime + x.OtherHours) ?? 0);
+                .Sum(x => (x.TotalTime ?? 0) + (x.OtherHours ?? 0)));
 
             // Production
             var productionHours = Round(filteredTotals.Where(x => x.CostCode == "1")
-                .Sum(x => x.TotalTime + x.OtherHours) ?? 0);
+                .Sum(x => (x.TotalTime ?? 0) + (x.OtherHours ?? 0)));
 
             var overallHours = nonProductionHours + productionHours;
 

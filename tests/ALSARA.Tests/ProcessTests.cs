@@ -260,6 +260,12 @@ namespace ALSARA.Tests
         }
 
         [Fact]
+        public void WithoutACompanyPremiumPoliciesFail()
+        {
+            Assert.False(ApplyPremiumPolicies(new Data_PremiumPolicy_T { WeeklyPolicy = true, WeeklyOTHours = 40 }, r => r.Company = null, Total(0, 10)));
+        }
+
+        [Fact]
         public void MinimumHoursBandsExtendEachDaysLastPunchOfTheEmployee()
         {
             // Days of 3 hours are brought up to 4; E2 is on no policy.

@@ -299,6 +299,7 @@ namespace ALSARA.Processes
             catch (Exception exc)
             {
                 _logger.WriteToLog("Error applying premium policies.", exc);
+                success = false;
             }
             _logger.WriteToLog("Premium Policy Completed.");
 

@@ -141,7 +141,7 @@ namespace ALSARA.Processes
 
                 // For SUMMIT the first pairing already allows an out punch with the same minute as
                 // the in punch.
-                if (_requirements.CustomCode == "SUMMIT")
+                if (_customCode.ToUpper() == "SUMMIT")
                 {
                     isPastFirstPunch = true;
                 }
@@ -325,6 +325,9 @@ namespace ALSARA.Processes
                         Image = ImageToByte(mergeImages),
                         ModDate = DateTime.Now
                     };
+                    mergeImages.Dispose();
+                    b1.Dispose();
+                    b2.Dispose();
 
                     _context.Data_Images_T.Add(newImage);
                     _context.SaveChanges();

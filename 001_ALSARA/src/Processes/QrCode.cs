@@ -16,7 +16,10 @@ namespace ALSARA.Processes
             QrEncoder qrEncoder = new QrEncoder();
 
             // The code is encoded and rendered at 600x600, then scaled down to a 100x100 bitmap.
-            return new Bitmap(qrEncoder.GetQrCodeImage(text, 600, 600), 100, 100);
+            using (var image = qrEncoder.GetQrCodeImage(text, 600, 600))
+            {
+                return new Bitmap(image, 100, 100);
+            }
         }
 
         public static byte[] GetCodeBytes(string text)

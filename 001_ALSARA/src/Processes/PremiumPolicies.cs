@@ -100,7 +100,7 @@ namespace ALSARA.Processes
                 {
                     // Job daily rules run once over all totals, before any per-employee policy.
                     if (_isJobDailyPremiumPolicy)
-                        JobDailyPolicy();
+                        success &= JobDailyPolicy();
 
                     var counter = 0;
 
@@ -334,7 +334,7 @@ namespace ALSARA.Processes
             // 1. Calculate total employee hours to verify if the threshold was surpassed.
             var totalHoursInMinutes = filteredTotals.Sum(x => (x.TotalTime ?? 0) + (x.OtherHours ?? 0)) * 60;
 
-            if (totalHoursInMinutes <= otThreshold)
+            if (totalHoursInMinutes <= otThreshold * 60)
                 return;
 
             // 2. Calculate non-production and production hours

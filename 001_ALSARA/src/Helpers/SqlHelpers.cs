@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -51,6 +52,8 @@ namespace ALSARA.Helpers {
 				_conn.Open();
 			}
 			_olecmd = new OleDbCommand(dbCall.Sql, _conn);
+			// Copies: a parameter belongs to one command, and UpdateData may run the same DbCall again.
+			_olecmd.Parameters.AddRange(dbCall.Parameters.Select(p => (OleDbParameter)((ICloneable)p).Clone()).ToArray());
 			return _olecmd.ExecuteReader();
 		}
 
@@ -79,7 +82,7 @@ namespace ALSARA.Helpers {
 				}else if(NeedsQuotes(val)) {
 					end = end + "'" + EscapeQuotes(val.ToString()) + "',";
 				} else {
-					end = end + val.ToString() + ",";
+					end = end + Convert.ToString(val, CultureInfo.InvariantCulture) + ",";
 				}
 			}
 			begin = _stringHelpers.TrimEndComma(begin);
@@ -107,7 +110,7 @@ namespace ALSARA.Helpers {
 					if(NeedsQuotes(val)) {
 						end = end + "'" + EscapeQuotes(val.ToString()) + "'";
 					} else {
-						end = end + val.ToString();
+						end = end + Convert.ToString(val, CultureInfo.InvariantCulture);
 					}
 				} else if(exist == null || !val.Equals(existVal)){
 					begin = begin + f.Name + "=";
@@ -118,13 +121,14 @@ namespace ALSARA.Helpers {
 					}else if(NeedsQuotes(val)) {
 						begin = begin + "'" + EscapeQuotes(val.ToString()) + "',";
 					} else {
-						begin = begin + val.ToString() + ",";
+						begin = begin + Convert.ToString(val, CultureInfo.InvariantCulture) + ",";
 					}
 				}
 			}
 			begin = _stringHelpers.TrimEndComma(begin);
 			end = _stringHelpers.TrimEndComma(end);
-			result.Sql = begin + " " + end;
+			// With no changed field there is nothing to update, and NonQuery skips an empty Sql.
+			result.Sql = begin == "UPDATE " + table + " SET" ? "" : begin + " " + end;
 			return result;
 		}
 
@@ -135,7 +139,7 @@ namespace ALSARA.Helpers {
 			if(NeedsQuotes(fieldinfo)) {
 				delete = delete + "'" + EscapeQuotes(fieldinfo.ToString()) + "'";
 			} else {
-				delete += fieldinfo.ToString();
+				delete += Convert.ToString(fieldinfo, CultureInfo.InvariantCulture);
 			}
 			
 			result.Sql = delete;

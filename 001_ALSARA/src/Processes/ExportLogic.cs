@@ -260,7 +260,7 @@ namespace ALSARA.Processes
                     // Check if they have a mapping on the paychex side
                     var pt1 = from p in Data_PayType_T.AsEnumerable()
                               where p.Field<string>("PayType") == row["PunchType"].ToString()
-                              where p["ExportAs"] != null
+                              where p.Field<string>("ExportAs") != null
                               select p;
 
                     if (pt1.ToArray().Length == 0)
@@ -548,7 +548,7 @@ namespace ALSARA.Processes
                         {
                             var pt1 = from p in Data_PayType_T.AsEnumerable()
                                       where p.Field<string>("PayType") == rowData["PunchType"].ToString()
-                                      where p["ExportAs"] != null
+                                      where p.Field<string>("ExportAs") != null
                                       select p;
                             if (pt1.ToList().Count > 0)
                             {
@@ -627,7 +627,7 @@ namespace ALSARA.Processes
                             // Check if they have a mapping on the paychex side
                             var pt1 = from p in Data_PayType_T.AsEnumerable()
                                       where p.Field<string>("PayType") == rowData["PunchType"].ToString()
-                                      where p["ExportAs"] != null
+                                      where p.Field<string>("ExportAs") != null
                                       select p;
 
                             if (pt1.ToArray().Length == 0)
@@ -671,7 +671,7 @@ namespace ALSARA.Processes
                     {
                         var pt1 = from p in Data_PayType_T.AsEnumerable()
                                   where p.Field<string>("PayType") == rowData["PunchType"].ToString()
-                                  where p["ExportAs"] != null
+                                  where p.Field<string>("ExportAs") != null
                                   select p;
 
                         if (pt1.ToList().Count > 0)
@@ -976,8 +976,8 @@ namespace ALSARA.Processes
                 double numT = 0;
                 double numP = 0;
                 // Formula spec: "left op right", split on single spaces. Each operand is a number,
-                // [Hours (Reg/OT/DT)] (two tokens) for the current pass's bucket, or [Name] resolved
-                // through the plain RetrieveValue.
+                // [Hour] (one token) or [Hours (Reg/OT/DT)] (two tokens) for the current pass's
+                // bucket, or [Name] resolved through the plain RetrieveValue.
                 string[] fieldInfo = rowFields.Field<string>("Field").Split(new char[] { ' ' });
 
                 // First param
@@ -1012,8 +1012,12 @@ namespace ALSARA.Processes
                             numT = 0;
                         }
 
-                        fieldInfo[1] = fieldInfo[2];
-                        fieldInfo[2] = fieldInfo[3];
+                        // The two-token form moves the operator and right operand into place.
+                        if (!fieldInfo[0].EndsWith("]"))
+                        {
+                            fieldInfo[1] = fieldInfo[2];
+                            fieldInfo[2] = fieldInfo[3];
+                        }
                     }
                     else
                     {

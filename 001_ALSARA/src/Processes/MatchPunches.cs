@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Entity;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -140,7 +141,7 @@ namespace ALSARA.Processes
 
                 // For SUMMIT the first pairing already allows an out punch with the same minute as
                 // the in punch.
-                if (_requirements.CustomCode == "SUMMIT")
+                if (_customCode.ToUpper() == "SUMMIT")
                 {
                     isPastFirstPunch = true;
                 }
@@ -274,8 +275,8 @@ namespace ALSARA.Processes
             newTc.CostCode = SelectValue(tcIn.CostCode, tcOut.CostCode);
             if (_customCode.ToUpper() == "ZALVABEX")
             {
-                // For ZALVABEX this value is overwritten at 241 unless TCOther5 is empty on both
-                // punches.
+                // For ZALVABEX this value stands; the punches' own TCOther5 fills it only when the
+                // out punch has no cost code.
                 newTc.TCOther5 = SelectValue(tcOut.CostCode);
             }
             newTc.Level7 = SelectValue(tcIn.Level7, tcOut.Level7);
@@ -285,7 +286,7 @@ namespace ALSARA.Processes
             newTc.TCOther2 = SelectValue(tcIn.TCOther2, tcOut.TCOther2);
             newTc.TCOther3 = SelectValue(tcIn.TCOther3, tcOut.TCOther3);
             newTc.TCOther4 = SelectValue(tcIn.TCOther4, tcOut.TCOther4);
-            newTc.TCOther5 = SelectValue(tcIn.TCOther5, tcOut.TCOther5);
+            newTc.TCOther5 = newTc.TCOther5 ?? SelectValue(tcIn.TCOther5, tcOut.TCOther5);
             newTc.TCOther6 = SelectValue(tcIn.TCOther6, tcOut.TCOther6);
             newTc.TCOther7 = SelectValue(tcIn.TCOther7, tcOut.TCOther7);
             newTc.TCOther8 = SelectValue(tcIn.TCOther8, tcOut.TCOther8);
@@ -302,6 +303,7 @@ namespace ALSARA.Processes
             // to both IDs.
             if (!String.IsNullOrEmpty(tcIn.ImageID) && !String.IsNullOrEmpty(tcOut.ImageID))
             {
+                Data_Images_T newImage = null;
                 try
                 {
                     var imageIn = _context.Data_Images_T.FirstOrDefault(x => x.ImageGuid == tcIn.ImageID);
@@ -310,24 +312,22 @@ namespace ALSARA.Processes
                     Bitmap b1 = null;
                     Bitmap b2 = null;
 
-                    using (MemoryStream memstr = new MemoryStream(imageIn.Image))
-                    {
-                        b1 = new Bitmap(memstr);
-                    }
-                    using (MemoryStream memstr = new MemoryStream(imageOut.Image))
-                    {
-                        b2 = new Bitmap(memstr);
-                    }
+                    // GDI+ reads a bitmap's stream for the bitmap's whole life, so the streams stay open.
+                    b1 = new Bitmap(new MemoryStream(imageIn.Image));
+                    b2 = new Bitmap(new MemoryStream(imageOut.Image));
 
                     var mergeImages = MergeImages(new List<Bitmap> { b1, b2 });
 
-                    var newImage = new Data_Images_T
+                    newImage = new Data_Images_T
                     {
                         CreateDate = DateTime.Now,
                         ImageGuid = Guid.NewGuid().ToString(),
                         Image = ImageToByte(mergeImages),
                         ModDate = DateTime.Now
                     };
+                    mergeImages.Dispose();
+                    b1.Dispose();
+                    b2.Dispose();
 
                     _context.Data_Images_T.Add(newImage);
                     _context.SaveChanges();
@@ -336,6 +336,9 @@ namespace ALSARA.Processes
                 }
                 catch (Exception)
                 {
+                    // An image that failed to save is no longer tracked, so the final save keeps the batch.
+                    if (newImage != null)
+                        _context.Entry(newImage).State = EntityState.Detached;
                     newTc.ImageID = String.Format("IN:{0},OUT:{1}", SelectValue(tcIn.ImageID, "NONE"), SelectValue(tcOut.ImageID, "NONE"));
                 }
             }

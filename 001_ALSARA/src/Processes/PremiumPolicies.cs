@@ -100,7 +100,7 @@ namespace ALSARA.Processes
                 {
                     // Job daily rules run once over all totals, before any per-employee policy.
                     if (_isJobDailyPremiumPolicy)
-                        JobDailyPolicy();
+                        success &= JobDailyPolicy();
 
                     var counter = 0;
 
@@ -161,9 +161,10 @@ namespace ALSARA.Processes
                                             .ToList();
 
                                         // Any earlier OT/DT split is folded back into regular
-                                        // time. Each pass then starts from TotalTime and is not
+                                        // time, except the split the job daily rules just made.
+                                        // Each pass then starts from TotalTime and is not
                                         // counted twice.
-                                        foreach (var tot in premiumTots.Where(x => x.OverTime > 0 || x.DoubleTime > 0).ToList())
+                                        foreach (var tot in premiumTots.Where(x => !_isJobDailyPremiumPolicy && (x.OverTime > 0 || x.DoubleTime > 0)).ToList())
                                         {
                                             tot.RegularTime = tot.TotalTime ?? 0;
                                             tot.OverTime = 0;
@@ -298,6 +299,7 @@ namespace ALSARA.Processes
             catch (Exception exc)
             {
                 _logger.WriteToLog("Error applying premium policies.", exc);
+                success = false;
             }
             _logger.WriteToLog("Premium Policy Completed.");
 
@@ -330,20 +332,20 @@ namespace ALSARA.Processes
             var filteredTotals = totals.Where(x => (x.TotalTime ?? 0) > 0 || (x.PunchType == "H" && (x.OtherHours ?? 0) > 0));
 
             // 1. Calculate total employee hours to verify if the threshold was surpassed.
-            var totalHoursInMinutes = filteredTotals.Sum(x => x.TotalTime + x.OtherHours) * 60;
+            var totalHoursInMinutes = filteredTotals.Sum(x => (x.TotalTime ?? 0) + (x.OtherHours ?? 0)) * 60;
 
-            if (totalHoursInMinutes <= otThreshold)
+            if (totalHoursInMinutes <= otThreshold * 60)
                 return;
 
             // 2. Calculate non-production and production hours
 
             // Non Production
             var nonProductionHours = Round(filteredTotals.Where(x => x.CostCode != "1")
-                .Sum(x => x.TotalTime + x.OtherHours) ?? 0);
+                .Sum(x => (x.TotalTime ?? 0) + (x.OtherHours ?? 0)));
 
             // Production
             var productionHours = Round(filteredTotals.Where(x => x.CostCode == "1")
-                .Sum(x => x.TotalTime + x.OtherHours) ?? 0);
+                .Sum(x => (x.TotalTime ?? 0) + (x.OtherHours ?? 0)));
 
             var overallHours = nonProductionHours + productionHours;
 
@@ -414,12 +416,14 @@ namespace ALSARA.Processes
                     total.RegularTime = total.RegularTime - otInterval;
                     leftOver = 0.0f; // reset leftover, so overtime is not applied twice
 
+                    // Overtime stops at zero; what could not be taken here is taken from the
+                    // next total.
                     if ((total.OverTime ?? 0) < 0)
                     {
                         var difference = (0.0f - (float) total.OverTime);
-                        total.OverTime = total.OverTime - difference;
-                        total.RegularTime = total.RegularTime + difference;
-                        leftOver = difference;
+                        total.OverTime = total.OverTime + difference;
+                        total.RegularTime = total.RegularTime - difference;
+                        leftOver = -difference;
                     }
                 }
             }
@@ -627,11 +631,10 @@ namespace ALSARA.Processes
 
                         var counter1 = -1;
 
-                        // temp is not reset per date, so it keeps growing across the dates in the
-                        // loop.
-                        temp += tempold;
+                        // Each date counts afresh, and only this employee's totals of that date.
+                        temp = tempold;
                         tempold = 0;
-                        foreach (var tot in totals.Where(total => total.HasTime && total.IsWorkHours))
+                        foreach (var tot in totals.Where(total => total.HasTime && total.IsWorkHours && total.EmployeeID == emp.EmployeeID && total.DateIn != null && total.DateIn.Value.Date == date))
                         {
                             temp += tot.TotalTime ?? 0;
                             counter1 = tot.Counter;
@@ -1332,10 +1335,10 @@ namespace ALSARA.Processes
 
                         // The count restarts at a new work day, as set by DayBegin, or at a new
                         // employee. It is seeded with the other hours SumOtherHours counts for
-                        // that date.
+                        // that date, in minutes.
                         if ((last == null) || IsNextDay(last, total, dayBegin) || last.EmployeeID != total.EmployeeID)
                         {
-                            totalMinutes = SumOtherHours(policy, emp, total.DateIn.Value, total.DateIn.Value, totals);
+                            totalMinutes = SumOtherHours(policy, emp, total.DateIn.Value, total.DateIn.Value, totals) * 60;
                         }
 
                         totalMinutes += regularTime*60;
@@ -1679,9 +1682,9 @@ namespace ALSARA.Processes
                                 _logger.WriteToLog("Error summing other hours.", e);
                             }
 
-                            // The counted other hours seed the running total before this punch's
-                            // minutes are added.
-                            totalMinutes = otherHours;
+                            // The counted other hours seed the running total, in minutes, before
+                            // this punch's minutes are added.
+                            totalMinutes = otherHours * 60;
                         }
 
                         // Counts TotalTime rather than regular time, so time already made premium
@@ -1777,6 +1780,7 @@ namespace ALSARA.Processes
                          join tc in timeCards on emp.EmployeeID equals tc.EmployeeID
                          join pp in policies on emp.PremiumPolicyID equals pp.PremiumPolicyID
                          where tc.EmployeeID == empByDate.EmployeeID
+                         where tc.DateIn == empByDate.DateIn
                          where pp.MinimumPolicy
                          orderby tc.Counter ascending
                          select new
@@ -1894,7 +1898,7 @@ namespace ALSARA.Processes
                                     var newPunch = new Data_TimeCards_T
                                     {
                                         EmployeeID = punch.EmployeeID,
-                                        TCOther7 = punch.TCOther7,
+                                        TCOther7 = (int)-(value),
                                         DateIn = endDayDate.Date,
                                         TimeIn = endDayDate,
                                         RealTimeIn = endDayDate,

@@ -40,7 +40,7 @@ namespace ALSARA.Controllers
 
         #endregion
 
-        #region Implmentation of IDataobjectController
+        #region Implementation of IDataObjectController
 
         public void AddItem(DataObjectBase item)
         {
@@ -132,11 +132,11 @@ namespace ALSARA.Controllers
                     {
                         while (reader.Read())
                         {
-                            var obj2 = (DataObjectBase)_objectHelpers.DataReaderToObject(BaseObject.Clone(), reader);
+                            var dbCopy = (DataObjectBase)_objectHelpers.DataReaderToObject(BaseObject.Clone(), reader);
                             // Test if the database copy is not newer than the incoming object
-                            if (obj2.ModDate <= obj.ModDate)
+                            if (dbCopy.ModDate <= obj.ModDate)
                             {
-                                query = _sqlHelpers.GetUpdateQuery(obj, obj2, TableName, PrimaryKey);
+                                query = _sqlHelpers.GetUpdateQuery(obj, dbCopy, TableName, PrimaryKey);
                             }
                             else
                             {
@@ -159,7 +159,7 @@ namespace ALSARA.Controllers
             _sqlHelpers.Close();
         }
 
-        public void UpdataDataFromList()
+        public void UpdateDataFromList()
         {
             MakeDataTable();
         }

@@ -36,7 +36,7 @@ namespace ALSARA.Controllers
         void Refresh();
         void UpdateData(DataTable dt);
         void UpdateData(DataRow row);
-        void UpdataDataFromList();
+        void UpdateDataFromList();
         string GetTableName();
     }
 }

@@ -79,20 +79,20 @@ namespace ALSARA.Helpers
         public object GetObjectFieldValue(object obj, string field)
         {
             object result = null;
-            FieldInfo fieldInof = obj.GetType().GetField(field, BindingFlags.Public | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (fieldInof != null)
+            FieldInfo fieldInfo = obj.GetType().GetField(field, BindingFlags.Public | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (fieldInfo != null)
             {
-                result = fieldInof.GetValue(obj);
+                result = fieldInfo.GetValue(obj);
             }
             else
             {
                 // If there is no field with the exact name, a field named with a leading
                 // underscore is tried ("Id" falls back to "_Id"). If neither exists, null is
                 // returned, the same as a field whose value is null.
-                fieldInof = obj.GetType().GetField("_" + field, BindingFlags.Public | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Instance);
-                if (fieldInof != null)
+                fieldInfo = obj.GetType().GetField("_" + field, BindingFlags.Public | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Instance);
+                if (fieldInfo != null)
                 {
-                    result = fieldInof.GetValue(obj);
+                    result = fieldInfo.GetValue(obj);
                 }
             }
             return result;

@@ -135,11 +135,11 @@ namespace ALSARA.Helpers {
 		public DbCall GetDeleteQuery(object obj, string table, string id) {
 			var result = new DbCall();
 			var delete = "DELETE FROM " + table + " WHERE " + id + " = ";
-			var fieldinfo = _objectHelpers.GetObjectFieldValue(obj, id);
-			if(NeedsQuotes(fieldinfo)) {
-				delete = delete + "'" + EscapeQuotes(fieldinfo.ToString()) + "'";
+			var keyValue = _objectHelpers.GetObjectFieldValue(obj, id);
+			if(NeedsQuotes(keyValue)) {
+				delete = delete + "'" + EscapeQuotes(keyValue.ToString()) + "'";
 			} else {
-				delete += Convert.ToString(fieldinfo, CultureInfo.InvariantCulture);
+				delete += Convert.ToString(keyValue, CultureInfo.InvariantCulture);
 			}
 			
 			result.Sql = delete;

@@ -15,8 +15,8 @@ namespace ALSARA.Helpers {
 			var result = "";
 			t = t.Trim();
 			if (t.Contains(",")) {
-				var valuesFlow = t.Substring(0, t.LastIndexOf(','));
-				if (t.Length == valuesFlow.Length + 1) { result = valuesFlow; } else { result = t; }
+				var beforeLastComma = t.Substring(0, t.LastIndexOf(','));
+				if (t.Length == beforeLastComma.Length + 1) { result = beforeLastComma; } else { result = t; }
 			}
 			if (result == "") result = t;
 			return result;

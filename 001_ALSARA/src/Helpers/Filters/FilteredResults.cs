@@ -198,7 +198,7 @@ namespace ALSARA.Helpers.Filters
         {
             var filter = _req.FilterItems.FirstOrDefault(x => x.Level == level);
             var masterItem = new List<string> { FilterDefaults.NumericLast.ToString(), FilterDefaults.Last, "" };
-            return filter != null && (filter.First != "0" && !(filter.Level == "CostCode" && filter.First == "01") && filter.First != "" || !masterItem.Contains(filter.Last));
+            return filter != null && (filter.First != FilterDefaults.First && !(filter.Level == "CostCode" && filter.First == "01") && filter.First != "" || !masterItem.Contains(filter.Last));
         }
 
         public bool IsValidLevel(string level, string item)

@@ -815,7 +815,6 @@ namespace ALSARA.Processes
                                 {
                                     string format = "";
                                     DateTime paraDate;
-                                    paraDate = new DateTime();
                                     if (DateTime.TryParse(rowData[field].ToString(), out paraDate))
                                     {
                                         if (field.ToUpper().Contains("DATE"))
@@ -878,12 +877,10 @@ namespace ALSARA.Processes
                 string[] logics = fieldInfo.Split(new char[] { ',' });
 
                 string[] info = logics[0].Split(new char[] { ' ' });
-                string field1 = "";
                 // Both condition operands are resolved before Level7 is changed below. A [Pay
                 // Code] operand in the condition therefore sees the row's stored Level7.
-                field1 = GetField(rowData, info[0]);
-                string field2 = "";
-                field2 = GetField(rowData, info[2]);
+                string field1 = GetField(rowData, info[0]);
+                string field2 = GetField(rowData, info[2]);
             
                 if (i == 2)
                 {
@@ -895,8 +892,7 @@ namespace ALSARA.Processes
                 {
                     rowData["Level7"] = "DT"; //  pay code for doubletime
                 }
-                string field3 = "";
-                field3 = GetField(rowData, logics[1]);
+                string field3 = GetField(rowData, logics[1]);
                 string field4 = "";
 
                 // With no false value, a failed condition still adds an empty field, which keeps
@@ -1021,10 +1017,9 @@ namespace ALSARA.Processes
                     }
                     else
                     {
-                        string str = fl;
                         // The "0" prefix lets an empty value parse as 0, and "5" becomes "05",
                         // which is still 5.
-                        numT = _parseHelpers.DoubleSafeParse("0" + RetrieveValue(str, rowData));
+                        numT = _parseHelpers.DoubleSafeParse("0" + RetrieveValue(fl, rowData));
                     }
                 }
                 else
@@ -1066,8 +1061,7 @@ namespace ALSARA.Processes
                     }
                     else
                     {
-                        string str = fl;
-                        numP = _parseHelpers.DoubleSafeParse("0" + RetrieveValue(str, rowData));
+                        numP = _parseHelpers.DoubleSafeParse("0" + RetrieveValue(fl, rowData));
                     }
                 }
                 else
@@ -1135,11 +1129,10 @@ namespace ALSARA.Processes
                 if (date != "" && format != "")
                 {
                     string strDate = rowData[date].ToString();
-                    DateTime Dt;
-                    Dt = new DateTime();
-                    if (DateTime.TryParse(strDate, out Dt))
+                    DateTime parsedDate;
+                    if (DateTime.TryParse(strDate, out parsedDate))
                     {
-                        smartRet = Dt.ToString(format);
+                        smartRet = parsedDate.ToString(format);
                     }
                 }
                 

@@ -45,7 +45,6 @@ namespace ALSARA.Processes
         public bool ProcessPunches(List<Data_TimeCards_T> timeCards)
         {
             var wasSuccessful = true;
-            var timeCardsCount = timeCards.Count;
 
             //Always start with first punch as In
             #region Loop through each employee's time cards to attempt to match punches
@@ -200,8 +199,7 @@ namespace ALSARA.Processes
                 return;
             }
 
-            var ts = new TimeSpan();
-            ts = outPunch.TimeStamp.Value.Subtract(inPunch.TimeStamp.Value);
+            var ts = outPunch.TimeStamp.Value.Subtract(inPunch.TimeStamp.Value);
 
             if (inPunch.PunchType.StartsWith("LO"))
             {
@@ -241,7 +239,7 @@ namespace ALSARA.Processes
         {
             var newTc = new Data_TimeCards_T();
 
-            var indate = tcIn.DateIn;
+            var inDate = tcIn.DateIn;
             var outDate = tcOut.DateOut;
             var inTime = tcIn.RealTimeIn;
             var outTime = tcOut.RealTimeOut;
@@ -256,7 +254,7 @@ namespace ALSARA.Processes
                 // Differing devices are both kept, e.g. "In:A|Out:B".
                 newTc.DeviceCode = string.Format("In:{0}|Out:{1}", tcIn.DeviceCode, tcOut.DeviceCode);
             }
-            newTc.DateIn = indate;
+            newTc.DateIn = inDate;
             newTc.ActualTimeIn = newTc.TimeIn = newTc.RealTimeIn = inTime;
             newTc.DateOut = outDate;
             newTc.TimeOut = newTc.ActualTimeOut = newTc.RealTimeOut = outTime;
@@ -309,14 +307,11 @@ namespace ALSARA.Processes
                     var imageIn = _context.Data_Images_T.FirstOrDefault(x => x.ImageGuid == tcIn.ImageID);
                     var imageOut = _context.Data_Images_T.FirstOrDefault(x => x.ImageGuid == tcOut.ImageID);
 
-                    Bitmap b1 = null;
-                    Bitmap b2 = null;
-
                     // GDI+ reads a bitmap's stream for the bitmap's whole life, so the streams stay open.
-                    b1 = new Bitmap(new MemoryStream(imageIn.Image));
-                    b2 = new Bitmap(new MemoryStream(imageOut.Image));
+                    var bitmapIn = new Bitmap(new MemoryStream(imageIn.Image));
+                    var bitmapOut = new Bitmap(new MemoryStream(imageOut.Image));
 
-                    var mergeImages = MergeImages(new List<Bitmap> { b1, b2 });
+                    var mergeImages = MergeImages(new List<Bitmap> { bitmapIn, bitmapOut });
 
                     newImage = new Data_Images_T
                     {
@@ -326,8 +321,8 @@ namespace ALSARA.Processes
                         ModDate = DateTime.Now
                     };
                     mergeImages.Dispose();
-                    b1.Dispose();
-                    b2.Dispose();
+                    bitmapIn.Dispose();
+                    bitmapOut.Dispose();
 
                     _context.Data_Images_T.Add(newImage);
                     _context.SaveChanges();

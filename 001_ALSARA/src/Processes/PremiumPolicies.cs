@@ -220,7 +220,7 @@ namespace ALSARA.Processes
                                                 // gives two windows. Each window is [subStart,
                                                 // subStart+7), and each week's OT is assessed
                                                 // separately.
-                                                for (int k = 0; k < (int) (periodDays / 7); k++)
+                                                for (int k = 0; k < periodDays / 7; k++)
                                                 {
                                                     DateTime subStart = dtStart.AddDays(k * 7);
                                                     var subEnd = subStart.AddDays(7);
@@ -370,29 +370,29 @@ namespace ALSARA.Processes
             /* the overtime is distributed repeatedly until the overtime placed on production and non production
              * cost codes matches the calculated amounts, or the maximum number of iterations is reached.
              */
-            var nonProductionDiff = Round(productionOvertimeHours);
-            var productionDiff = Round(nonProductionOvertimeHours);
+            var productionDiff = Round(productionOvertimeHours);
+            var nonProductionDiff = Round(nonProductionOvertimeHours);
             var minimumDiff = 0.01;
-            const int maximumInterations = 10;
+            const int maximumIterations = 10;
             // Each pass re-measures the OT actually placed and redistributes the gap. It stops
             // when both gaps are under 0.01 or after 10 passes.
-            for (var i = 0; i < maximumInterations; i++)
+            for (var i = 0; i < maximumIterations; i++)
             {
-                if ((Math.Abs(productionDiff) < minimumDiff) &&
-                    (Math.Abs(nonProductionDiff) < minimumDiff))
+                if ((Math.Abs(nonProductionDiff) < minimumDiff) &&
+                    (Math.Abs(productionDiff) < minimumDiff))
                     break;
 
-                if (Math.Abs(productionDiff) > minimumDiff)
-                    DistributeOT(totals.Where(x => x.CostCode != "1" && (x.TotalTime ?? 0) > 0), productionDiff, nonProductionHours);
-
                 if (Math.Abs(nonProductionDiff) > minimumDiff)
-                    DistributeOT(totals.Where(x => x.CostCode == "1" && (x.TotalTime ?? 0) > 0), nonProductionDiff, productionHours);
+                    DistributeOT(totals.Where(x => x.CostCode != "1" && (x.TotalTime ?? 0) > 0), nonProductionDiff, nonProductionHours);
 
-                float tempNonProductionTime = (float)totals.Where(x => x.CostCode != "1").Sum(x => x.OverTime ?? 0);
-                float tempProductionTime = (float) totals.Where(x => x.CostCode == "1").Sum(x => x.OverTime ?? 0);
+                if (Math.Abs(productionDiff) > minimumDiff)
+                    DistributeOT(totals.Where(x => x.CostCode == "1" && (x.TotalTime ?? 0) > 0), productionDiff, productionHours);
 
-                nonProductionDiff = Round(productionOvertimeHours - tempProductionTime);
-                productionDiff = Round(nonProductionOvertimeHours - tempNonProductionTime);
+                float tempNonProductionTime = totals.Where(x => x.CostCode != "1").Sum(x => x.OverTime ?? 0);
+                float tempProductionTime = totals.Where(x => x.CostCode == "1").Sum(x => x.OverTime ?? 0);
+
+                productionDiff = Round(productionOvertimeHours - tempProductionTime);
+                nonProductionDiff = Round(nonProductionOvertimeHours - tempNonProductionTime);
             }
         }
         
@@ -430,7 +430,7 @@ namespace ALSARA.Processes
 
             // Any rounding remainder goes onto the last total whose regular time exceeds it. If
             // none qualifies, the remainder is dropped.
-            var diff = ot - Round(totals.Sum(x => (float) (x.OverTime ?? 0)));
+            var diff = ot - Round(totals.Sum(x => x.OverTime ?? 0));
             if (Math.Abs(diff) > 0.0f)
             {
                 var tec = totals.LastOrDefault(x => x.RegularTime > diff);
@@ -480,11 +480,11 @@ namespace ALSARA.Processes
                 if (hoursToAdd <= 0)
                     return;
 
-                var originalOTTotal = (float) Math.Round(total.RegularTime ?? 0, 2);
+                var originalRT = (float) Math.Round(total.RegularTime ?? 0, 2);
                 var originalOT = (float) Math.Round(total.OverTime ?? 0, 2);
 
                 // if rt is less than needed, all goes into OT and totals are accounted for
-                if (originalOTTotal <= hoursToAdd)
+                if (originalRT <= hoursToAdd)
                 {
                     total.OverTime = total.OverTime + (float) Math.Round(total.RegularTime ?? 0, 2);
                     total.RegularTime = 0.0f;
@@ -613,7 +613,6 @@ namespace ALSARA.Processes
                 if (minHours.Any())
                 {
                     double temp = 0;
-                    double tempold = 0;
 
                     // get all dates to check minhours for
                     List<DateTime> dates = new List<DateTime>();
@@ -632,8 +631,7 @@ namespace ALSARA.Processes
                         var counter1 = -1;
 
                         // Each date counts afresh, and only this employee's totals of that date.
-                        temp = tempold;
-                        tempold = 0;
+                        temp = 0;
                         foreach (var tot in totals.Where(total => total.HasTime && total.IsWorkHours && total.EmployeeID == emp.EmployeeID && total.DateIn != null && total.DateIn.Value.Date == date))
                         {
                             temp += tot.TotalTime ?? 0;
@@ -791,7 +789,7 @@ namespace ALSARA.Processes
             var countIt = 0f;
             var minutes = 0f;
 
-            if (((int?) policy.SundayType == 1) || ((int?) policy.SundayType == 2))
+            if ((policy.SundayType == 1) || (policy.SundayType == 2))
                 countRest *= 60;
 
             CalculatedTotals_T last = null;
@@ -1430,7 +1428,7 @@ namespace ALSARA.Processes
             return isNextDay;
         }
 
-        private float PatialPunchHoursBeforeDayBegin(CalculatedTotals_T total, DateTime dayBegin)
+        private float PartialPunchHoursBeforeDayBegin(CalculatedTotals_T total, DateTime dayBegin)
         {
             var hours = 0.0f;
             if (total.TimeIn != null && total.TimeOut != null)
@@ -1753,9 +1751,7 @@ namespace ALSARA.Processes
         {
             // Returns the sum of OtherHours for punches of the given type. A sum over no punches
             // gives 0.
-            return
-                (float)
-                    totals.Where(x => x.PunchType == punch).Sum(x => x.OtherHours).Value;
+            return totals.Where(x => x.PunchType == punch).Sum(x => x.OtherHours).Value;
         }
 
 

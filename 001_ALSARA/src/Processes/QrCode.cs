@@ -30,7 +30,7 @@ namespace ALSARA.Processes
             try
             {
                 QrEncoder qrEncoder = new QrEncoder();
-                Gma.QrCodeNet.Encoding.QrCode qrCode = new Gma.QrCodeNet.Encoding.QrCode();
+                Gma.QrCodeNet.Encoding.QrCode qrCode;
                 // If encoding fails without throwing, the empty array is returned.
                 if (qrEncoder.TryEncode(text, out qrCode))
                 {

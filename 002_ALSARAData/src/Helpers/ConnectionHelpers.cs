@@ -65,7 +65,6 @@ namespace ALSARA.Data.Helpers
                 var connectionString = "";
                 if (connectionStringMatch.Success)
                 {
-                    string provider = connectionStringMatch.Groups[1].ToString();
                     connectionString = connectionStringMatch.Groups[2].ToString();
                 }
 
@@ -96,7 +95,6 @@ namespace ALSARA.Data.Helpers
 
                 if (connectionStringMatch.Success)
                 {
-                    string provider = connectionStringMatch.Groups[1].ToString();
                     connstring = connectionStringMatch.Groups[2].ToString();
                 }
             }

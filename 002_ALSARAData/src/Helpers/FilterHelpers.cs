@@ -188,11 +188,11 @@ namespace ALSARA.Data.Helpers
                         // A job belongs to a selected department when the department's DeptOther1
                         // equals the job's JobCode. The JGLCode scan below runs only when this
                         // finds no job at all.
-                        var getJobged = jobs.Where(j => depts.Any(x => x.DeptOther1 == j.JobCode));
+                        var departmentJobs = jobs.Where(j => depts.Any(x => x.DeptOther1 == j.JobCode));
                         
-                        if (getJobged.Any())
+                        if (departmentJobs.Any())
                         {
-                            return getJobged;
+                            return departmentJobs;
                         }
                         else//Check if jobs code with "," 
                         {

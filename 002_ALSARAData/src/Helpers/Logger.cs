@@ -100,12 +100,12 @@ namespace ALSARA.Data.Helpers
             }
             try
             {
-                string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
-                if (!Directory.Exists(selectionFolderPath))
+                string logFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
+                if (!Directory.Exists(logFolderPath))
                 {
-                    Directory.CreateDirectory(selectionFolderPath);
+                    Directory.CreateDirectory(logFolderPath);
                 }
-                StreamWriter sw = new StreamWriter(selectionFolderPath + DateTime.Now.ToString("yyy-MM-dd") + ".log", true);
+                StreamWriter sw = new StreamWriter(logFolderPath + DateTime.Now.ToString("yyy-MM-dd") + ".log", true);
                 text = DateTime.Now.ToString() + "\t" + text;
                 sw.WriteLine(text);
                 sw.Close();
@@ -119,12 +119,12 @@ namespace ALSARA.Data.Helpers
         {
             try
             {
-                string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
-                if (!Directory.Exists(selectionFolderPath))
+                string logFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
+                if (!Directory.Exists(logFolderPath))
                 {
-                    Directory.CreateDirectory(selectionFolderPath);
+                    Directory.CreateDirectory(logFolderPath);
                 }
-                StreamWriter sw = new StreamWriter(selectionFolderPath + DateTime.Now.ToString("yyy-MM-dd") + "_Methods.log", true);
+                StreamWriter sw = new StreamWriter(logFolderPath + DateTime.Now.ToString("yyy-MM-dd") + "_Methods.log", true);
                 sw.WriteLine(text);
                 sw.Close();
             }
@@ -159,12 +159,12 @@ namespace ALSARA.Data.Helpers
             {
                 try
                 {
-                    string selectionFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
-                    if (!Directory.Exists(selectionFolderPath))
+                    string logFolderPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "Logs" + Path.DirectorySeparatorChar;
+                    if (!Directory.Exists(logFolderPath))
                     {
-                        Directory.CreateDirectory(selectionFolderPath);
+                        Directory.CreateDirectory(logFolderPath);
                     }
-                    StreamWriter sw = new StreamWriter(selectionFolderPath + DateTime.Now.ToString("yyy-MM-dd") + ".log", true);
+                    StreamWriter sw = new StreamWriter(logFolderPath + DateTime.Now.ToString("yyy-MM-dd") + ".log", true);
                     sw.WriteLine("\t" + errorLogInfo);
                     sw.Close();
                 }

@@ -69,8 +69,8 @@ namespace ALSARA.Data.Helpers
                     _logger.AddEntry("Authentication Failed. Invalid User Password.");
                     return false;
                 }
-                var enp = Decode(password);
-                hashPassword = HashPassword(enp);
+                var decodedPassword = Decode(password);
+                hashPassword = HashPassword(decodedPassword);
             }
 
             return key == Hash_SHA256(token, hashPassword);
@@ -105,8 +105,8 @@ namespace ALSARA.Data.Helpers
             {
                 combined_bytes[ba.Length + i] = slt[i];
             }
-            var sHA256ManagedString = new SHA256Managed();
-            byte[] hash = sHA256ManagedString.ComputeHash(combined_bytes);
+            var sha256 = new SHA256Managed();
+            byte[] hash = sha256.ComputeHash(combined_bytes);
             var sha256Bytes = new byte[hash.Length + slt.Length];
             for (int i = 0; i < hash.Length; i++)
             {
@@ -117,9 +117,7 @@ namespace ALSARA.Data.Helpers
                 sha256Bytes[hash.Length + i] = slt[i];
             }
 
-            var thr = BitConverter.ToString(sha256Bytes).Replace("-", "");
-
-            return thr;
+            return BitConverter.ToString(sha256Bytes).Replace("-", "");
         }
 
         public string HashPassword(string password)

@@ -103,9 +103,7 @@ namespace ALSARA.Data.Helpers
             // Subtracting the server offset gives an offset-zero time, and adding the device
             // offset moves it into device time.
             var d1 = date.Value.AddHours(-1 * tzDiff);            
-            var d2 = d1.AddHours(tzDiffDevice);
-
-            return d2;
+            return d1.AddHours(tzDiffDevice);
         }
 
     }

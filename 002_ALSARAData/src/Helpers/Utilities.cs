@@ -111,7 +111,7 @@ namespace ALSARA.Data.Helpers
                     {
                         // Later rows reuse the first element's properties. An element of another
                         // runtime type will fail at GetValue.
-                        oProps = ((Type)rec.GetType()).GetProperties();
+                        oProps = rec.GetType().GetProperties();
                         foreach (PropertyInfo pi in oProps)
                         {
                             Type colType = pi.PropertyType;

@@ -28,8 +28,8 @@ namespace ALSARA.Data.Repositories {
 				if (SecurityHelper.Authenticate(key, token)) {
 					String deviceCode = SecurityTokenHelpers.GetTokenDeviceCode(token);
 					if (deviceCode != "") {
-						var _fields = DbContext.Data_MobileLevels_T.Where(x => x.LevelID == "S" && x.DeviceCode == deviceCode).Select(x => x.LevelCode).ToList();
-						foreach (var field in _fields) {
+						var fieldNames = DbContext.Data_MobileLevels_T.Where(x => x.LevelID == "S" && x.DeviceCode == deviceCode).Select(x => x.LevelCode).ToList();
+						foreach (var field in fieldNames) {
 							try {
 								if (String.IsNullOrEmpty(field)) continue;
 								if (settings.GetType().GetField(field) == null) continue;
@@ -38,9 +38,9 @@ namespace ALSARA.Data.Repositories {
 								Logger.AddEntry("GetLevelSettings", ex);
 							}
 						}
-                        var _employee = SecurityTokenHelpers.GetTokenEmployee(token);
-                        settings.DefaultEmployeeID = _employee.EmployeeID;
-                        settings.IsSupervisor = _employee.IsSupervisor;
+                        var employee = SecurityTokenHelpers.GetTokenEmployee(token);
+                        settings.DefaultEmployeeID = employee.EmployeeID;
+                        settings.IsSupervisor = employee.IsSupervisor;
 						settings.SignatureText = DbContext.Data_GlobalOptions_T.First(x => x.KeyField == "CustomSigText").ValueField;
 					}
 				}

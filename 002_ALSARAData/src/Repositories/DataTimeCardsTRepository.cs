@@ -86,10 +86,10 @@ namespace ALSARA.Data.Repositories
         {
             if (SecurityHelper.Authenticate(key, token))
             {
-                Data_Employee_T Emp = SecurityTokenHelpers.GetTokenEmployee(token);
-                if (Emp != null)
+                Data_Employee_T employee = SecurityTokenHelpers.GetTokenEmployee(token);
+                if (employee != null)
                 {
-                    return FiltersHelpers.FilterWorkOrderTimeCards(Emp.EmployeeID);
+                    return FiltersHelpers.FilterWorkOrderTimeCards(employee.EmployeeID);
                 }
             }
             // A refused call and an unknown token employee both give an empty list.

@@ -22,7 +22,7 @@ namespace ALSARA.Data.Repositories
         /// <param name="key"></param>
         /// <param name="token"></param>
         /// <returns></returns>
-        public new IQueryable<DMSystem_Options_Apps> GetFilteredResults(string key, string token)
+        public IQueryable<DMSystem_Options_Apps> GetFilteredResults(string key, string token)
         {
             Logger.AddEntry("GetFilteredResults", key, token, Type);
             if (SecurityHelper.Authenticate(key, token))
@@ -50,7 +50,7 @@ namespace ALSARA.Data.Repositories
         /// <param name="key"></param>
         /// <param name="token"></param>
         /// <returns></returns>
-        public new IEnumerable<DMSystem_Options_Apps> GetFilteredList(string key, string token)
+        public IEnumerable<DMSystem_Options_Apps> GetFilteredList(string key, string token)
         {
             Logger.AddEntry("GetFilteredList", key, token, Type);
             if (SecurityHelper.Authenticate(key, token))

@@ -136,19 +136,19 @@ namespace ALSARA.Data.Repositories {
 						phName = ph.PhaseCode;
 					}
 					int cstId = Utilities.IntSafeParse(tc.CostCodeID);
-					var cts = DbContext.Data_CostCode_T.FirstOrDefault(x => x.CostCodeID == cstId);
-					if (cts != null) {
-						ccName = cts.CostCode;
+					var costCode = DbContext.Data_CostCode_T.FirstOrDefault(x => x.CostCodeID == cstId);
+					if (costCode != null) {
+						ccName = costCode.CostCode;
 					}
 					// Submit Time Card...
 					string[] punchTypes = new string[] { "Reg", "OT", "DT", "OtherHours" };
 					for (int i = 1; i < 17; i++) {
 						foreach (string pt in punchTypes) {
-							float days = GetFloatValue(tc, pt + i);
+							float hours = GetFloatValue(tc, pt + i);
 
                             if (dt.HasValue) {
                                 var startDate = new DateTime(dt.Value.AddDays(i - 1).Year, dt.Value.AddDays(i - 1).Month, dt.Value.AddDays(i - 1).Day, 7, 0, 0);
-                                var outDate = startDate.AddHours(days);
+                                var outDate = startDate.AddHours(hours);
                                 Data_TimeCards_T tcArchive = new Data_TimeCards_T() {
                                     EmployeeID = tc.EmployeeID,
                                     PunchType = pt == "OtherHours" ? GetStringValue(tc, "OtherPunchType" + i) : "C",
@@ -168,8 +168,8 @@ namespace ALSARA.Data.Repositories {
                                     Units = tc.Unit,
                                     Notes = tc.Notes,
                                     ModDate = DateTime.Now,
-                                    TotalTime = days,
-                                    ClockTime = days,
+                                    TotalTime = hours,
+                                    ClockTime = hours,
                                     DateIn = startDate,
                                     TimeIn = startDate,
                                     RealTimeIn = startDate,

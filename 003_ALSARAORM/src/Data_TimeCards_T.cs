@@ -1,7 +1,6 @@
 using ALSARA.ORM.Helpers;
 using System;
 namespace ALSARA.ORM {
-using System;
     
 /// <summary>
 /// Entity for a single time-card punch. PunchType drives every classification property below, and
@@ -285,7 +284,7 @@ public class Data_TimeCards_T : ICloneable
             DateTime dteIN = new DateTime(clockInDate.Year, clockInDate.Month, clockInDate.Day,clockInTime.Hour, clockInTime.Minute, 0);
             // The date comes from DateOut and the time from RealTimeOut, so an out time after
             // midnight needs the later DateOut to avoid a negative span.
-            float sngClocked = (float)Math.Round((new DateTime((int)clockOutDate.Year, (int)clockOutDate.Month, (int)clockOutDate.Day, (int)clockOutTime.Hour, (int)clockOutTime.Minute, 0) - dteIN).TotalHours, 2);
+            float sngClocked = (float)Math.Round((new DateTime(clockOutDate.Year, clockOutDate.Month, clockOutDate.Day, clockOutTime.Hour, clockOutTime.Minute, 0) - dteIN).TotalHours, 2);
 
             ClockTime = sngClocked;
             // A null Lunch counts as 0. Nothing keeps the result from going negative when lunch is
@@ -403,7 +402,7 @@ public class Data_TimeCards_T : ICloneable
     /// </summary>
     public object Clone()
     {
-        Data_TimeCards_T t = new Data_TimeCards_T()
+        return new Data_TimeCards_T()
         {
             ClockID = this.ClockID,
             EmployeeID = this.EmployeeID,
@@ -465,8 +464,6 @@ public class Data_TimeCards_T : ICloneable
 
 
         };
-
-        return t;
     }
 
     /// <summary>
@@ -509,11 +506,11 @@ public class Data_TimeCards_T : ICloneable
         string sResult = "";
 
 
-        ObjectHelpers o = new ObjectHelpers();
-        object o1 = o.GetObjectFieldValue(this, field);
+        ObjectHelpers objectHelpers = new ObjectHelpers();
+        object value = objectHelpers.GetObjectFieldValue(this, field);
 
-        if (o1 != null)
-            sResult = o1.ToString();
+        if (value != null)
+            sResult = value.ToString();
 
 
 

@@ -19,19 +19,19 @@ namespace ALSARA.ORM.Helpers
         public object GetObjectFieldValue(object obj, string field)
         {
             object output = null;
-            FieldInfo fi1 = obj.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
-            if (fi1 != null)
+            FieldInfo fieldInfo = obj.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
+            if (fieldInfo != null)
             {
-                output = fi1.GetValue(obj);
+                output = fieldInfo.GetValue(obj);
             }
             else
             {
                 // Fallback for a backing field named with a leading underscore. It is checked only
                 // when no exact-name match exists.
-                FieldInfo fi2 = obj.GetType().GetField("_" + field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
-                if (fi2 != null)
+                FieldInfo underscoreFieldInfo = obj.GetType().GetField("_" + field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
+                if (underscoreFieldInfo != null)
                 {
-                    output = fi2.GetValue(obj);
+                    output = underscoreFieldInfo.GetValue(obj);
                 }
             }
             return output;
@@ -42,25 +42,25 @@ namespace ALSARA.ORM.Helpers
         /// </summary>
         public object SetObjectFieldValue(object obj, string field, object value)
         {
-            FieldInfo fi1 = obj.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
-            if (fi1 != null)
+            FieldInfo fieldInfo = obj.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
+            if (fieldInfo != null)
             {
                 if (value is float)
                 {
-                    fi1.SetValue(obj, (float?)value);
+                    fieldInfo.SetValue(obj, (float?)value);
                 }
                 else
                 {
-                    fi1.SetValue(obj, value);
+                    fieldInfo.SetValue(obj, value);
                 }
             }
             else
             {
                 // The underscore fallback assigns the value without the float branch used above.
-                FieldInfo fi2 = obj.GetType().GetField("_" + field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
-                if (fi2 != null)
+                FieldInfo underscoreFieldInfo = obj.GetType().GetField("_" + field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static);
+                if (underscoreFieldInfo != null)
                 {
-                    fi2.SetValue(obj, value);
+                    underscoreFieldInfo.SetValue(obj, value);
                 }
             }
             return obj;

@@ -567,8 +567,8 @@ namespace ALSARA.Processes
                 float hourly;
                 float bill;
                 float tot;
-                double sub;
-                double sub1;
+                double totalPay;
+                double totalBill;
 
                 foreach (var total in calculatedTotals)
                 {
@@ -581,11 +581,11 @@ namespace ALSARA.Processes
 
                     // Regular time is paid at 1x, OT at 1.5x and DT at 2x. For example, 8 RT and 2
                     // OT at 20 gives 160 + 60 = 220.
-                    sub = (tot*hourly) + (ot*hourly*1.5) + (dt*hourly*2);
-                    sub1 = (tot*bill) + (ot*bill*1.5) + (dt*bill*2);
+                    totalPay = (tot*hourly) + (ot*hourly*1.5) + (dt*hourly*2);
+                    totalBill = (tot*bill) + (ot*bill*1.5) + (dt*bill*2);
 
-                    total.TotalBillDol = (decimal) Math.Round(sub1, 2);
-                    total.TotalPayDol = (decimal) Math.Round(sub, 2);
+                    total.TotalBillDol = (decimal) Math.Round(totalBill, 2);
+                    total.TotalPayDol = (decimal) Math.Round(totalPay, 2);
                 }
             }
             catch (Exception exc)
@@ -1131,22 +1131,22 @@ namespace ALSARA.Processes
             }
 
             // weekly overtime
-            float difference = 0.0f;
-            float difference2 = 0.0f;
+            float doubleTimeDifference = 0.0f;
+            float overTimeDifference = 0.0f;
             if ((hrs > doubleTimeMinutes) && (doubleTimeMinutes > 0))
             {
-                difference = hrs - doubleTimeMinutes;
-                if (difference < 0)
-                    difference = 0;
+                doubleTimeDifference = hrs - doubleTimeMinutes;
+                if (doubleTimeDifference < 0)
+                    doubleTimeDifference = 0;
             }
 
             // For example, a 40-hour OT limit is 2400 minutes; 2700 worked minutes gives 300
             // minutes (5 hours) of weekly OT.
             if ((hrs > overTimeMinutes) && (overTimeMinutes > 0))
             {
-                difference2 = hrs - overTimeMinutes;
-                if (difference2 < 0)
-                    difference2 = 0;
+                overTimeDifference = hrs - overTimeMinutes;
+                if (overTimeDifference < 0)
+                    overTimeDifference = 0;
             }
 
             // Weekly OT is first taken from days with more than 8 hours (480 minutes). Each day
@@ -1155,7 +1155,7 @@ namespace ALSARA.Processes
             {
                 var dayAmount = 480f;
                 var dayCounter = dtStart.Date;
-                while (dayCounter < dtEnd && difference2 > 0)
+                while (dayCounter < dtEnd && overTimeDifference > 0)
                 {
                     var nextDay = dayCounter.AddDays(1).Date;
                     var dayTotal =
@@ -1164,17 +1164,17 @@ namespace ALSARA.Processes
                     if (dayTotal > dayAmount)
                     {
                         var dayDifference = dayTotal - dayAmount;
-                        var minutesToMove = (difference2 > dayDifference) ? dayDifference : difference2;
+                        var minutesToMove = (overTimeDifference > dayDifference) ? dayDifference : overTimeDifference;
                         ApplyOverTimeAndDoubleTimeMinutesToTotals(
                             totals.Where(x => x.Timestamp >= dayCounter && x.Timestamp < nextDay), minutesToMove, 0);
-                        difference2 -= minutesToMove;
+                        overTimeDifference -= minutesToMove;
                     }
                     dayCounter = dayCounter.AddDays(1).Date;
                 }
             }
 
             // calculate ot and dt
-            ApplyOverTimeAndDoubleTimeMinutesToTotals(totals, difference2, difference);
+            ApplyOverTimeAndDoubleTimeMinutesToTotals(totals, overTimeDifference, doubleTimeDifference);
             return success;
         }
 

@@ -34,7 +34,7 @@ namespace ALSARA.Processes
 
         public Company_T Company;
 
-        public IEnumerable<Data_PremiumPolicy_T> PremiumPolicys;
+        public IEnumerable<Data_PremiumPolicy_T> PremiumPolicies;
 
         public IEnumerable<Data_Employee_T> Employees;
 

@@ -271,8 +271,8 @@ namespace ALSARA.Data.Helpers
             {
                 // WITHIN THE LAST FIVE MINUTES //
                 var spamTime = DateTime.Now.AddMinutes(-5);
-                var rejected = DbContext.Data_Log_Notifications_T.Any(x => x.EmployeeID == empId && x.CreateDate > spamTime && x.NotificationType == type);
-                if (rejected)
+                var recentlyNotified = DbContext.Data_Log_Notifications_T.Any(x => x.EmployeeID == empId && x.CreateDate > spamTime && x.NotificationType == type);
+                if (recentlyNotified)
                 {
                     shouldNotify = false;
                 }

@@ -63,8 +63,8 @@ namespace ALSARA.Data.Repositories
             // one is added, all within the same pending save.
             if (entity.PunchType == "WO")
             {
-                var existingwo = this.GetAll(key, token).Where(x => x.Job == entity.Job && x.PunchType == "WO");
-                foreach (var t in existingwo)
+                var existingWorkOrderCards = this.GetAll(key, token).Where(x => x.Job == entity.Job && x.PunchType == "WO");
+                foreach (var t in existingWorkOrderCards)
                 {
                     this.Delete(t, key, token);
                 }

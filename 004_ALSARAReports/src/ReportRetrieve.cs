@@ -257,7 +257,7 @@ namespace ALSARA.Reports
             return ExtractContentsFromFile(file, "SelectByList.sql");
         }
 
-        private string ExtractContentsFromFile(string file, string fileText)
+        private string ExtractContentsFromFile(string file, string entryName)
         {
             string contents = "";
 
@@ -269,7 +269,7 @@ namespace ALSARA.Reports
                 }
 
                 using var archive = ZipFile.Open(file, ZipArchiveMode.Read);
-                var commandFile = archive.Entries.FirstOrDefault(x => x.FullName.EndsWith(fileText));
+                var commandFile = archive.Entries.FirstOrDefault(x => x.FullName.EndsWith(entryName));
                 if (commandFile == null)
                 {
                     return contents;

@@ -65,20 +65,20 @@ namespace ALSARA.Reports
                 }
 
                 var fileName = requirements.ReportRetrieve.GetReportFileName(requirements.ID);
-                var splSQL = requirements.ReportRetrieve.GetReportQueryAll(requirements.ID);
+                var querySql = requirements.ReportRetrieve.GetReportQueryAll(requirements.ID);
 
                 if (!string.IsNullOrEmpty(requirements.SelectByValue))
                 {
-                    var splSQLItem = requirements.ReportRetrieve.GetReportQueryItem(requirements.ID);
+                    var itemQuerySql = requirements.ReportRetrieve.GetReportQueryItem(requirements.ID);
                     var selectByReference = requirements.ReportConfiguration.SelectBy.FirstOrDefault(x => x.DisplayText == requirements.SelectBy);
-                    if (!string.IsNullOrEmpty(splSQLItem) && selectByReference != null)
+                    if (!string.IsNullOrEmpty(itemQuerySql) && selectByReference != null)
                     {
                         var valueString = string.Format("'{0}'", EscapeSqlValue(requirements.SelectByValue));
                         if (selectByValueIsList)
                         {
-                            valueString = string.Format("{0}", requirements.SelectByValue);
+                            valueString = requirements.SelectByValue;
                         }
-                        splSQL = splSQLItem
+                        querySql = itemQuerySql
                             .Replace("{{SELECTQUERY}}", selectByReference.SelectQuery)
                             .Replace("{{VALUE}}", valueString);
                     }
@@ -86,9 +86,9 @@ namespace ALSARA.Reports
 
                 crystalReport.Load(fileName);
 
-                if (!string.IsNullOrEmpty(splSQL))
+                if (!string.IsNullOrEmpty(querySql))
                 {
-                    var query = ReplaceQueryStandardPlaceholders(splSQL, requirements);
+                    var query = ReplaceQueryStandardPlaceholders(querySql, requirements);
                     query = ApplyQueryFilters(query, requirements.ReportConfiguration.FilterLevels, requirements.Filters);
                     _uow.Logger().AddEntry(string.Format("Report Query: {0}", query));
                     var sqlReader = _uow.GetDataReader(query);
@@ -160,10 +160,10 @@ namespace ALSARA.Reports
             {
                 for (var i = 0; i < selReport.Subreports.Count; i++)
                 {
-                    var splSQL = requirements.ReportRetrieve.GetReportQueryAll(requirements.ID, i);
-                    if (!string.IsNullOrEmpty(splSQL))
+                    var querySql = requirements.ReportRetrieve.GetReportQueryAll(requirements.ID, i);
+                    if (!string.IsNullOrEmpty(querySql))
                     {
-                        var query = ReplaceQueryStandardPlaceholders(splSQL, requirements);
+                        var query = ReplaceQueryStandardPlaceholders(querySql, requirements);
 
                         var sqlReader = _uow.GetDataReader(query);
                         selReport.Subreports[i].SetDataSource(sqlReader);
@@ -227,7 +227,7 @@ namespace ALSARA.Reports
                 };
 
                 var timecards = _uow.TimeCards.GetFilteredTimeCards(timecardFilter).ToList();
-                var caltotals = _uow.CalculatedTotals.GetFilteredCalculatedTotals(timecardFilter).ToList();
+                var calculatedTotals = _uow.CalculatedTotals.GetFilteredCalculatedTotals(timecardFilter).ToList();
 
                 var employeeTable = employees.ConvertToDataTable();
                 employeeTable.TableName = "Data_Employee_T";
@@ -253,9 +253,9 @@ namespace ALSARA.Reports
                 timecardsTable.TableName = "Data_TimeCards_T";
                 dataSet.Tables.Add(timecardsTable);
 
-                var calctotalsTable = caltotals.ConvertToDataTable();
-                calctotalsTable.TableName = "CalculatedTotals_T";
-                dataSet.Tables.Add(calctotalsTable);
+                var calculatedTotalsTable = calculatedTotals.ConvertToDataTable();
+                calculatedTotalsTable.TableName = "CalculatedTotals_T";
+                dataSet.Tables.Add(calculatedTotalsTable);
             }
             catch (Exception ex)
             {

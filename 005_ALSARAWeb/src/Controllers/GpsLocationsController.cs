@@ -38,7 +38,7 @@ namespace ALSARA.Web.Controllers
                     Status = "Missing or invalid location data."
                 });
 
-                return values; ;
+                return values;
             }
             if (!Uow.SecurityTokens.Authenticate(key, token))
             {
@@ -64,15 +64,15 @@ namespace ALSARA.Web.Controllers
                     loc.Timestamp = TimeCardHelpers.ShiftDateTimeBasedOnTimeZones(loc.Timestamp, Uow.AppOptions.GetFilteredList(key, token), Uow.GlobalOptions.List(key, token));
                     // Keeps the client's id so it can be compared with the key the store gives
                     // back.
-                    var tmpLoc = loc.LocationID;
+                    var clientLocationId = loc.LocationID;
                     loc.ModDate = DateTime.Now;
-                    var Key = Uow.GpsLocations.AddReturnKey(loc, key, token);
+                    var storedKey = Uow.GpsLocations.AddReturnKey(loc, key, token);
                     Uow.Commit();
                     val.IsAccepted = true;
                     // Status carries the stored key only when it differs from the client's
                     // LocationID; otherwise it stays empty on success.
-                    if (Key != tmpLoc)
-                        val.Status = Key;
+                    if (storedKey != clientLocationId)
+                        val.Status = storedKey;
                 }
                 catch (Exception ex)
                 {

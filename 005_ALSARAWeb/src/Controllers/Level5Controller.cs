@@ -37,8 +37,6 @@ namespace ALSARA.Web.Controllers
                 Level4Code = GetPhaseCode(phases, c.PhaseID)
             }).OrderBy(x => x.Code);
 
-            int length = lines.Where(x => !string.IsNullOrEmpty(x.Level4Code)).Count();
-
             return lines;
         }
 
@@ -85,19 +83,19 @@ namespace ALSARA.Web.Controllers
         {
             var jobs = Uow.Jobs.GetFilteredResults(key, token).ToList();
             var phases = Uow.Phases.GetFilteredResults(key, token).ToList();
-            IEnumerable<Data_CostCode_T> cas;
+            IEnumerable<Data_CostCode_T> results;
             if (string.IsNullOrEmpty(text))
             {
-                cas = Uow.CostCodes.GetFilteredResults(key, token);
+                results = Uow.CostCodes.GetFilteredResults(key, token);
             }
             else
             {
-                cas = Uow.CostCodes.GetFilteredResults(key, token)
+                results = Uow.CostCodes.GetFilteredResults(key, token)
                     .Where(x => x.CostCode.Contains(text) || x.Description.Contains(text));
             }
             // Unlike Get, the result is not ordered, so the page boundaries follow whatever order
             // the repository yields.
-            return cas.Select(c => new LevelItem
+            return results.Select(c => new LevelItem
             {
                 ID = c.CostCodeID,
                 Code = c.CostCode,

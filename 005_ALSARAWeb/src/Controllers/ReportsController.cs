@@ -71,8 +71,8 @@ namespace ALSARA.Web.Controllers
                     {
                         // Upper-casing and dropping spaces lets "in (" and "IN(" match alike, e.g.
                         // "WHERE x In (@a)" becomes "WHEREXIN(@A)" and counts as MULTI.
-                        var caseingSafeName = item.SelectQuery.ToUpper().Replace(" ", "");
-                        string type = (caseingSafeName.Contains("IN(")) ? "MULTI" : "SINGLE";
+                        var caseSafeQuery = item.SelectQuery.ToUpper().Replace(" ", "");
+                        string type = (caseSafeQuery.Contains("IN(")) ? "MULTI" : "SINGLE";
                         // remove selectqueries
                         item.ListQuery = null;
                         // SelectQuery is reused to carry only the MULTI or SINGLE flag to the
@@ -149,20 +149,20 @@ namespace ALSARA.Web.Controllers
                         item.FilterItems = Helpers.ObjectHelpers.Serialize(reportItem.FilterItems);
                     }
 
-                    var key2 = Guid.NewGuid().ToString();
+                    var itemId = Guid.NewGuid().ToString();
                     // Loops until the id is unused among stored items; a clash is unlikely, but
                     // every pass reloads the full item list.
-                    while (Uow.ReportItems.GetAll(key, token).Any(x => x.ItemId == key2))
+                    while (Uow.ReportItems.GetAll(key, token).Any(x => x.ItemId == itemId))
                     {
-                        key2 = Guid.NewGuid().ToString(); 
+                        itemId = Guid.NewGuid().ToString(); 
                     }
 
-                    item.ItemId = key2;
+                    item.ItemId = itemId;
                     Uow.ReportItems.Add(item, key, token);
                     Uow.Commit();
 
                     // The returned id is the link key the caller uses to open the saved report.
-                    return key2;
+                    return itemId;
                 }
             }
             catch(Exception ex)

@@ -1,7 +1,7 @@
 namespace ALSARA.Web.Models
 {
     /// <summary>
-    /// Only marks this namespace, which the controllers imports; nothing in it is used yet.
+    /// Only marks this namespace, which the controllers import; nothing in it is used yet.
     /// </summary>
     internal static class NamespaceDoc
     {
